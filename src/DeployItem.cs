@@ -1,0 +1,260 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class DeployItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+{
+    [SerializeField] private GameObject DragImg;
+    [SerializeField] private GameObject UnitPrefab;
+    [SerializeField] private Image PreviewImg;
+    [SerializeField] private Text PriceText;
+    public int UnitID;
+
+    private DeployPanel DragImgParent;
+    private int Price;
+    private bool IsDrag;
+    private bool ReadyToDeploy;
+    private bool IsBuilding;
+    private bool IsDeployToWall;
+    private RectTransform mDragRect;
+    private GameObject UnitObj;
+    private Ray screenRay;
+    private RaycastHit hitInfo;
+    private FieldGrid mTargetGrid;
+    private BuildingBase bBase;
+    private UnitBase uBase;
+    private Fortress deployWall;
+    private Vector3 PosOffsetGrid2 = new Vector3(-0.32f, 0, 0.32f);
+    private Vector3 PosOffsetGrid3 = new Vector3(-0.67f, 0, 0.67f);
+    private Vector3 PosOffsetGrid4 = new Vector3(-0.05f, 0, -0.795f);
+    bool check;
+
+    public void SetUnitID(int id,DeployPanel dragParent)
+    {
+        UnitID = id;
+        DragImgParent = dragParent;
+        DragImg = Resources.Load<GameObject>("Prefabs/UI/DragPreviewImg");
+        PreviewImg.sprite = Resources.Load<Sprite>("Images/UI/"+ UnitID.ToString());
+        PreviewImg.SetNativeSize();
+        if (UnitID >= 1001 && UnitID < 2000)
+        {
+            Price = ConstData.FortressAttrs[UnitID - 1001, 3];
+            PriceText.text = Price.ToString();
+            UnitPrefab = Resources.Load<GameObject>("Prefabs/Units/Fortress/" + UnitID);
+            IsBuilding = true;
+        }
+        else if (UnitID > 2000 && UnitID < 3000)
+        {
+            Price = ConstData.BuildingPrice[UnitID - 2001];
+            PriceText.text = Price.ToString();
+            UnitPrefab = Resources.Load<GameObject>("Prefabs/Units/Buildings/" + UnitID);
+            IsBuilding = true;
+        }
+        else if(UnitID > 3000)
+        {
+            Price = ConstData.SoldierPrice[UnitID - 3001,0];
+            PriceText.text = Price.ToString();
+            UnitPrefab = Resources.Load<GameObject>("Prefabs/Units/Soldiers/" + UnitID);
+        }
+    }
+
+    public void OnBeginDrag(PointerEventData eventData)
+    {
+        IsDrag = true;
+        DragImgParent.CanOpreta = false;
+        mDragRect = Utils.CreateGameObject(DragImg, DragImgParent.transform, Vector3.zero).GetComponent<RectTransform>();
+        mDragRect.anchoredPosition = gameObject.GetComponent<RectTransform>().anchoredPosition;
+        mDragRect.GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/UI/" + UnitID);
+        mDragRect.GetComponent<Image>().SetNativeSize();
+        UnitObj = Utils.CreateGameObject(UnitPrefab, Vector3.zero);
+        UnitObj.Hide();
+        if (IsBuilding) bBase = UnitObj.GetComponent<BuildingBase>();
+        else uBase = UnitObj.GetComponent<UnitBase>();
+    }
+
+    public void OnDrag(PointerEventData eventData)
+    {
+        mDragRect.transform.position = eventData.position;
+        screenRay = Camera.main.ScreenPointToRay(Input.mousePosition);
+        SingletonMono<GamingManager>.Instance.SetCameraMove(false);
+        if (IsNotOnUI())
+        {
+            check = Physics.Raycast(screenRay, out hitInfo);
+            if (check)
+            {
+                mDragRect.gameObject.Hide();
+                UnitObj.Show();
+                if (hitInfo.collider.CompareTag("Grid"))
+                {
+                    IsDeployToWall = false;
+                    Vector3 pos = hitInfo.collider.transform.position;
+                    pos.y = 0.1f;
+                    if (IsBuilding)
+                    {
+                        if(bBase.RequrieGrids == 1)
+                        {
+                            UnitObj.transform.position = pos;
+                        }
+                        else if(bBase.RequrieGrids == 2)
+                        {
+                            UnitObj.transform.position = pos - PosOffsetGrid2;
+                        }
+                        else if (bBase.RequrieGrids == 3)
+                        {
+                            UnitObj.transform.position = pos - PosOffsetGrid3;
+                        }
+                        else if (bBase.RequrieGrids == 4)
+                        {
+                            UnitObj.transform.position = pos - PosOffsetGrid4;
+                        }
+                    }
+                    else UnitObj.transform.position = pos;
+                    mTargetGrid = hitInfo.collider.gameObject.GetComponent<FieldGrid>();
+                    if (mTargetGrid.gStatus == FieldGrid.GRIDSTATUS.EMPTY)
+                    {
+                        ReadyToDeploy = true;
+                    }
+                    else
+                    {
+                        ReadyToDeploy = false;
+                        mTargetGrid = null;
+                    }
+                }
+                else if (hitInfo.collider.tag == "Terrain")
+                {
+                    UnitObj.SetPosition(hitInfo.point);
+                    ReadyToDeploy = false;
+                    IsDeployToWall = false;
+                    deployWall = null;
+                }
+                else if(hitInfo.collider.CompareTag("Fortress"))
+                {
+                    if(UnitObj.CompareTag("Soldier") && (uBase.UnitID == 3010 || uBase.UnitID == 3011 || uBase.UnitID == 3012))
+                    {
+                        Fortress mFortress = hitInfo.collider.GetComponent<Fortress>();
+
+                        if (mFortress.IsDeployUnit)
+                        {
+                            if (mFortress.IsCanDeploy())
+                            {
+                                UnitObj.SetPosition(mFortress.GetDeployPos().position);
+                                deployWall = mFortress;
+                                IsDeployToWall = true;
+                            }
+                        }
+                        else
+                        {
+                            mTargetGrid = null;
+                            ReadyToDeploy = false;
+                            deployWall = null;
+                        }
+                    }
+                }
+            }
+        }
+        else
+        {
+            mDragRect.gameObject.Show();
+            UnitObj.Hide();
+            ReadyToDeploy = false;
+        }
+    }
+
+    public void OnEndDrag(PointerEventData eventData)
+    {
+        Destroy(mDragRect.gameObject);
+        Resources.UnloadUnusedAssets();
+        SingletonMono<GamingManager>.Instance.SetCameraMove(true);
+        IsDrag = false;
+        DragImgParent.CanOpreta = true;
+        if (ReadyToDeploy && SingletonMono<GamingManager>.Instance.PlayerGold >= Price)
+        {
+            if (IsBuilding)
+            {
+                if (bBase.AssmbleGrids == bBase.RequrieGrids)
+                {
+                    foreach (FieldGrid grids in bBase.Grids)
+                    {
+                        grids.SetUnitObj(UnitObj);
+                    }
+                    SingletonMono<GamingManager>.Instance.AddGold(-Price);
+                    SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(1, Camera.main.transform.position);
+                    SingletonMono<GamingManager>.Instance.AddBuildingInstanceID();
+                    UnitObj.GetComponent<BuildingBase>().InstanceID = SingletonMono<GamingManager>.Instance.BuildingInstanceID;
+                    if (UnitObj.CompareTag("Building"))
+                    {
+                        UnitObj.GetComponent<Building>().OnDeploy();
+                    }
+                    if (UnitObj.CompareTag("Fortress"))
+                    {
+                        UnitObj.GetComponent<Fortress>().OnDeploy();
+                    }
+                    SingletonMono<GamingManager>.Instance.MapUnits.Add(UnitObj);
+                    DragImgParent.AddUnit(UnitObj.GetComponent<UnitBase>());
+                }
+                else
+                {
+                    SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(2, Camera.main.transform.position);
+                    Destroy(UnitObj);
+                    bBase = null;
+                }
+            }
+            else
+            {
+                if (SingletonMono<GamingManager>.Instance.OnAddPopulation(1))
+                {
+                    if (IsDeployToWall == false)
+                    {
+                        mTargetGrid.SetUnitObj(UnitObj);
+                        UnitObj.GetComponent<SoldierBase>().SetGrid(mTargetGrid);
+                        SingletonMono<GamingManager>.Instance.AddGold(-Price);
+                        SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(1, Camera.main.transform.position);
+                        SingletonMono<GamingManager>.Instance.AddSoldierInstanceID();
+                        UnitObj.GetComponent<SoldierBase>().InstanceID = SingletonMono<GamingManager>.Instance.SoldierInstanceID;
+                        UnitObj.GetComponent<SoldierBase>().OnDeploy();
+                        SingletonMono<GamingManager>.Instance.MapUnits.Add(UnitObj);
+                        DragImgParent.AddUnit(UnitObj.GetComponent<UnitBase>());
+                    }
+                    else
+                    {
+                        deployWall.SetDeployUnit(UnitObj);
+                        SingletonMono<GamingManager>.Instance.AddGold(-Price);
+                        SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(1, Camera.main.transform.position);
+                        SingletonMono<GamingManager>.Instance.AddSoldierInstanceID();
+                        UnitObj.GetComponent<SoldierBase>().InstanceID = SingletonMono<GamingManager>.Instance.SoldierInstanceID;
+                        UnitObj.GetComponent<MeleeSoldier>().OnDeployWall(deployWall.UnitID, deployWall.InstanceID);
+                        SingletonMono<GamingManager>.Instance.WallObjs.Add(UnitObj);
+                        DragImgParent.AddUnit(UnitObj.GetComponent<UnitBase>());
+                    }
+                }
+                else
+                {
+                    Destroy(UnitObj);
+                    SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(2, Camera.main.transform.position);
+                    mTargetGrid = null;
+                    UIManager.Instance.ShowMessage("人口已经达到上限。\n需要扩展人口上限。");
+                }
+            }
+        }
+        else
+        {
+            SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(2, Camera.main.transform.position);
+            Destroy(UnitObj);
+            mTargetGrid = null;
+            if(SingletonMono<GamingManager>.Instance.PlayerGold < Price)
+            {
+                UIManager.Instance.ShowMessage("金钱不足,无法创建单位!");
+            }
+        }
+        UnitObj = null;
+    }
+
+    bool IsNotOnUI()
+    {
+        if (!EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
+        {
+            return true;
+        }
+        else return false;
+    }
+}

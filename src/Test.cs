@@ -1,0 +1,47 @@
+/*
+ * Exercises the coroutine helper, a double-click button and a progress bar: a log after 2.5
+ * seconds, a counter ticking every second, and a log when the bar completes.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+public class Test : MonoBehaviour
+{
+
+    public EButton button;
+    public ProgressBar progressBar;
+    private int A = 0;
+    void Start()
+    {
+        CoroutineAssisant.Instance.StartCoroutineDelay(2.5f, () =>
+        {
+            Debug.Log("This is a test message from CoroutineAssistant");
+        });
+
+        // The 1 passed here is the same value that Count later gives to StopRepeatCoroutine.
+        CoroutineAssisant.Instance.StartCoroutineRepeat(1.0f, Count, 1);
+
+        button.AddClickEvnet(() =>
+        {
+            Debug.Log("Double Click");
+        });
+
+        progressBar.interactable = false;
+        progressBar.onCompeletedEvent += Tesss;
+    }
+    private void Count()
+    {
+        A++;
+        Debug.Log(A);
+        // After ten ticks the repeat is stopped and the helper's singleton reference is dropped.
+        if (A == 10)
+        {
+            CoroutineAssisant.Instance.StopRepeatCoroutine(1);
+            CoroutineAssisant.Instance.RemoveIntance();
+        }
+    }
+    private void Tesss()
+    {
+        Debug.Log("100%");
+    }
+
+}
