@@ -18,7 +18,7 @@ public class ArcherSoldier : SoldierBase
     public override void OnTakeDamage(GameObject source, int damage)
     {
         base.OnTakeDamage(source, damage);
-        damage -= SingletonMono<GamingManager>.Instance.DamageMinus;
+        damage -= SingletonMono<GamingManager>.Instance.AdditionDamageMinus;
         HP -= damage;
         if (HP <= 0)
         {

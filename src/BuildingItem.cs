@@ -20,7 +20,7 @@ public class BuildingItem : MonoBehaviour
 
     private void OnEnable()
     {
-        UnlockButton.SetClickEvent(OnClickUnlock);
+        UnlockButton.SetClickEvent(OnClickUnlock, true);
         BuildingName.text = ConstData.BuildingNames[BuildingID - 2001];
         BuildingDes.text = ConstData.BuildingDes[BuildingID - 2001];
         HPText.text = ConstData.BuildingAttrs[BuildingID - 2001].ToString();

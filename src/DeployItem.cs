@@ -110,7 +110,7 @@ public class DeployItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
                     }
                     else UnitObj.transform.position = pos;
                     mTargetGrid = hitInfo.collider.gameObject.GetComponent<FieldGrid>();
-                    if (mTargetGrid.gStatus == FieldGrid.GRIDSTATUS.EMPTY)
+                    if (mTargetGrid.gStatus == GridStatus.Empty)
                     {
                         ReadyToDeploy = true;
                     }

@@ -201,7 +201,7 @@ public class DeployPanel: MonoEnhanced
 
                         soldier.transform.position = HitInfo.collider.transform.position;
                         mTargetGrid = HitInfo.collider.GetComponent<FieldGrid>();
-                        if (mTargetGrid.gStatus == GridStatus.Free)
+                        if (mTargetGrid.gStatus == GridStatus.Empty)
                         {
                             CanDeploy = true;
                         }

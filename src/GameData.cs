@@ -69,6 +69,21 @@ public class LevelInfo { //某一关的情况
     public int Count; //小怪数量
     public List<RoadEnemy> EnemyInfos = new List<RoadEnemy>();
 }
+/// <summary>
+/// 关卡中的一组敌人（每个出兵点的数量和ID）
+/// </summary>
+public class RoadEnemy {
+    public int Count;
+    public int EnemyID;
+}
+/// <summary>
+/// 士兵某一等级的数据
+/// </summary>
+public struct SoldierLevelData {
+    public int HP;
+    public int Attack;
+    public int NextLevelCost;
+}
 public class SoldierData {
     public int ID;
     public List<SoldierLevelData> LevelDatas;

@@ -245,7 +245,7 @@ public class GamingManager : SingletonMono<GamingManager> {
     /// </summary>
     /// <param name="value"></param>
     public void AddDamageMinus(int value) {
-        DamageMinus += value;
+        AdditionDamageMinus += value;
     }
     /// <summary>
     /// 增加人口上限
@@ -507,6 +507,64 @@ public class GamingManager : SingletonMono<GamingManager> {
         outStream.Close();
     }
     /// <summary>
+    /// 读取游戏进度（没有存档时为第一次进入游戏）
+    /// </summary>
+    public void LoadGame() {
+        string path = Application.persistentDataPath + "/Save.data";
+        if (File.Exists(path)) {
+            SaveInfo = JsonUtility.FromJson<GameSaveInfo>(File.ReadAllText(path));
+            PlayerGold = SaveInfo.PlayerMoneny;
+            PlayerMaxPP = SaveInfo.PlayerMaxPP;
+            PlayerPP = SaveInfo.PlayerPP;
+            GameLevel = SaveInfo.GameLevel;
+            BuildingInstanceID = SaveInfo.BuildingInstanceID;
+            SoldierInstanceID = SaveInfo.SoldierInstanceID;
+            RemainingTime = SaveInfo.RemainingTime;
+            UpdateInfos = SaveInfo.UpdateInfos;
+            UnitDatas = SaveInfo.MapUnits;
+            WallUnits = SaveInfo.WallUnits;
+            UnlockUnits = SaveInfo.UnlockUnits;
+            UnlockBuildings = SaveInfo.UnlockBuilding;
+            UnlockFortress = SaveInfo.UnlockFortress;
+            //离线期间恢复体力  先走完剩余时间，之后每180秒恢复1点
+            if (PlayerPP < PlayerMaxPP) {
+                int seconds = (int)(System.DateTime.Now - System.DateTime.FromBinary(SaveInfo.ExitTime)).TotalSeconds;
+                if (seconds < RemainingTime) {
+                    RemainingTime -= seconds;
+                }
+                else {
+                    seconds -= RemainingTime;
+                    PlayerPP += 1 + seconds / 180;
+                    RemainingTime = 180 - seconds % 180;
+                    if (PlayerPP >= PlayerMaxPP) {
+                        PlayerPP = PlayerMaxPP;
+                        RemainingTime = 0;
+                    }
+                }
+            }
+            UIManager.Instance.SetPPTimerText(Utils.SecondsTimeToStandardStr(RemainingTime));
+            UIManager.Instance.SetPPTimer(PlayerPP < PlayerMaxPP);
+            LoadUnitsOnBattleForceEnd();
+        }
+        else {
+            //第一次进入游戏  在固定的格子上部署亚瑟
+            FieldGrid grid = UIManager.Instance.GetGridByIndex(0);
+            GameObject go = Utils.CreateGameObject(Resources.Load<GameObject>("Prefabs/Units/Soldiers/3016"), grid.GetPostion());
+            SoldierBase soldier = go.GetComponent<SoldierBase>();
+            soldier.SetGrid(grid);
+            grid.SetUnitObj(go);
+            AddSoldierInstanceID();
+            soldier.InstanceID = SoldierInstanceID;
+            soldier.OnDeploy();
+            MainArthur = go;
+            MapUnits.Add(go);
+            SaveGame();
+        }
+        UIManager.Instance.UpgradeGoldInfo(PlayerGold.ToString());
+        UIManager.Instance.SetPPInfo(PlayerPP + "/" + PlayerMaxPP);
+        UIManager.Instance.UpgradePopulationInfo(CurrentPopulation + "/" + PlayerMaxPopulation);
+    }
+    /// <summary>
     /// 强制结束战斗  重新加载建筑
     /// </summary>
     public void LoadUnitsOnBattleForceEnd() {
@@ -519,6 +577,7 @@ public class GamingManager : SingletonMono<GamingManager> {
         WallObjs.Clear();
         CurrentPopulation = 0;
         PlayerMaxPopulation = 10;
+        AdditionSpeed = AdditionAttack = AdditionRemoteAttack = AdditionDamageMinus = AdditionBuildingDM = 0;
         for (int i = 0; i < UnitDatas.Count; i++) {
             MapUnitData unit = UnitDatas[i];
             if (unit.UnitID > 1000 && unit.UnitID < 2000) {

@@ -291,7 +291,7 @@ public class MainPanel : MonoEnhanced
                                     if (mBuilding.HP < mBuilding.MaxHP)
                                     {
                                         //可以修复 修复当前的血量
-                                        mRepairPrice = (int)(ConstData.SellBuildingPrice[mBuilding.UnitID - 2000] * (mBuilding.MaxHP - mBuilding.HP));
+                                        mRepairPrice = (int)(ConstData.SellBuildingPrice[mBuilding.UnitID - 2001] * (mBuilding.MaxHP - mBuilding.HP));
 
                                         string msg = $"是否要回维修单位\n维修费用:{mRepairPrice}";
 
@@ -777,7 +777,7 @@ public class MainPanel : MonoEnhanced
     //体力购买回调
     private void OnRewardPPCallback()
     {
-        if (GamingManager.Instance.PlayerPP == 120)
+        if (GamingManager.Instance.PlayerPP == GamingManager.Instance.PlayerMaxPP)
         {
             UIManager.Instance.ShowMessage("体力已经满了!");
             return;

@@ -82,6 +82,14 @@ public partial class ResultDialog : MonoEnhanced
     }
 
     /// <summary>
+    /// 滑入结束后显示收取按钮
+    /// </summary>
+    private void OnTweenEnd()
+    {
+        ObtainButton.Show();
+    }
+
+    /// <summary>
     /// 响应双倍领取
     /// </summary>
     private void OnClickDouble()

@@ -44,6 +44,7 @@ public class UIManager : MonoEnhanced
 
         ShowUI(0);
         SingletonMono<GamingManager>.Instance.LoadGame();
+        TipsPanel.Instance.FirstGuid();
         SingletonMono<ADManager>.Instance.Init();
     }
 

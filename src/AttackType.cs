@@ -1,0 +1,8 @@
+/// <summary>
+/// 攻击方式
+/// </summary>
+public enum AttackType
+{
+    Melee,
+    Remote
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// 格子状态
+/// </summary>
+public enum GridStatus
+{
+    Empty,
+    Full
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// 单位状态
+/// </summary>
+public enum UnitStatus
+{
+    Idle,
+    FollowTarget,
+    Attacking,
+    AttackToPoint,
+    Death
+}
