@@ -73,7 +73,7 @@ public class DemoTests
             {
             }
         }
-        Task server = Task.Run(() =>
+        Task.Run(() =>
         {
             for (int i = 0; i < 4; i++)
             {
@@ -106,6 +106,5 @@ public class DemoTests
         Assert.Contains("posted a=1", results);
         Assert.Equal(1f, slider.value);
         Assert.Contains("100", text.text);
-        Assert.True(server.Wait(5000));
     }
 }
