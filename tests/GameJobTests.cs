@@ -1,6 +1,5 @@
 // The twenty game jobs, each played through the start program's scene and commands on a fresh game.
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -10,13 +9,6 @@ using static Harness;
 
 public class GameJobTests
 {
-    // "X Z" of a grid cell, for drag, tap and move.
-    static string At(int cell)
-    {
-        Vector3 p = GameScene.CellPosition(cell);
-        return p.x.ToString(CultureInfo.InvariantCulture) + " " + p.z.ToString(CultureInfo.InvariantCulture);
-    }
-
     static string[] Times(int n, string line)
     {
         return Enumerable.Repeat(line, n).ToArray();

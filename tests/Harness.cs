@@ -52,4 +52,11 @@ public static class Harness
     }
 
     public static GamingManager GM => GamingManager.Instance;
+
+    // "X Z" of a grid cell, for drag, tap and move.
+    public static string At(int cell)
+    {
+        Vector3 p = GameScene.CellPosition(cell);
+        return p.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + p.z.ToString(System.Globalization.CultureInfo.InvariantCulture);
+    }
 }

@@ -14,14 +14,12 @@ public class RuleTests
     static void Deploy(int id, int cell)
     {
         string page = id < 2000 ? "FortressButton" : id < 3000 ? "BuildingButton" : "SoldierButton";
-        Vector3 p = GameScene.CellPosition(cell);
-        Run("click DeployButton", "click " + page, FormattableString.Invariant($"drag {id} {p.x} {p.z}"), "click PackupButton", "wait 1");
+        Run("click DeployButton", "click " + page, "drag " + id + " " + At(cell), "click PackupButton", "wait 1");
     }
 
     static string TapCell(int cell)
     {
-        Vector3 p = GameScene.CellPosition(cell);
-        return Run(FormattableString.Invariant($"tap {p.x} {p.z}"));
+        return Run("tap " + At(cell));
     }
 
     static T Unit<T>(int id) where T : UnitBase
