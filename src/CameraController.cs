@@ -94,14 +94,14 @@ public class CameraController : MonoBehaviour
             if (currentPos != lastPos)
             {
                 if (currentPos.x - lastPos.x > 3)
-                    tmpPos.x -= (1f / Time.timeScale) * 20 * Time.deltaTime;
+                    tmpPos.x -= 20 * Time.unscaledDeltaTime;
                 else if (currentPos.x - lastPos.x < -3)
-                    tmpPos.x += (1f / Time.timeScale) * 20 * Time.deltaTime;
+                    tmpPos.x += 20 * Time.unscaledDeltaTime;
 
                 if (currentPos.y - lastPos.y > 3)
-                    tmpPos.z -= (1f / Time.timeScale) * 20 * Time.deltaTime;
+                    tmpPos.z -= 20 * Time.unscaledDeltaTime;
                 else if (currentPos.y - lastPos.y < -3)
-                    tmpPos.z += (1f / Time.timeScale) * 20 * Time.deltaTime;
+                    tmpPos.z += 20 * Time.unscaledDeltaTime;
 
                 tmpPos.x = Mathf.Clamp(tmpPos.x, MinX, MaxX);
                 tmpPos.z = Mathf.Clamp(tmpPos.z, MinZ, MaxZ);
@@ -115,7 +115,7 @@ public class CameraController : MonoBehaviour
     {
         if (Vector3.Distance(transform.position, tmpPos) > 0.005f)
         {
-            transform.position = Vector3.Lerp(transform.position, tmpPos, MoveSpeed * (1f / Time.timeScale) * Time.deltaTime);
+            transform.position = Vector3.Lerp(transform.position, tmpPos, MoveSpeed * Time.unscaledDeltaTime);
         }
     }
 

@@ -403,6 +403,14 @@ public class GameJobTests
         Assert.InRange(Camera.main.fieldOfView, 50, 60);
         Run("pinch out", "pinch out", "pinch out");
         Assert.Equal(35, Camera.main.fieldOfView);
+        // A pan then a pause at once: the camera still glides to the pan's end.
+        Run("click BeginGameButton", "wait 1");
+        Vector3 battle = Camera.main.transform.position;
+        Run("move -6 -22.5 -4 -22.5", "click PauseButton", "wait 2");
+        Vector3 paused = Camera.main.transform.position;
+        Assert.True(paused.x < battle.x - 1, paused.ToString());
+        Run("wait 1");
+        Assert.True(Vector3.Distance(paused, Camera.main.transform.position) < 0.01f);
     }
 
     [Fact]
