@@ -132,7 +132,7 @@ public class CameraController : MonoBehaviour
 
     private bool IsNotOnUI()
     {
-        if(!EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
+        if(!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))
         {
             return true;
         }

@@ -251,7 +251,7 @@ public class DeployItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 
     bool IsNotOnUI()
     {
-        if (!EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
+        if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))
         {
             return true;
         }

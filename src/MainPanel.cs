@@ -802,7 +802,7 @@ public class MainPanel : MonoEnhanced
     //判断是否存在UI的点击事件
     private bool IsNotOnUI()
     {
-        if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(UnityEngine.Input.GetTouch(0).fingerId))
+        if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(UnityEngine.Input.touchCount > 0 ? UnityEngine.Input.GetTouch(0).fingerId : -1))
             return true;
 
         return false;

@@ -60,13 +60,9 @@ namespace UnityEngine
             return keysDown.Contains(key);
         }
 
-        // Without touches, touch 0 is the mouse pointer (the current press).
+        // As on the engine, an index past the current touches throws (a mouse press is no touch).
         public static Touch GetTouch(int index)
         {
-            if (index == 0 && touches.Length == 0)
-            {
-                return new Touch { fingerId = 0, position = mousePosition };
-            }
             return touches[index];
         }
 
