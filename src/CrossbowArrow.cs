@@ -31,8 +31,12 @@ public class CrossbowArrow : MonoBehaviour
             else
             {
                 transform.LookAt(TargetUnit);
-                transform.position += transform.forward * Time.deltaTime * 5;
+                transform.position = Vector3.MoveTowards(transform.position, TargetUnit.position, Time.deltaTime * 5);
             }
+        }
+        else
+        {
+            Destroy(gameObject);
         }
     }
 }

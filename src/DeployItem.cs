@@ -140,6 +140,7 @@ public class DeployItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
                                 UnitObj.SetPosition(mFortress.GetDeployPos().position);
                                 deployWall = mFortress;
                                 IsDeployToWall = true;
+                                ReadyToDeploy = true;
                             }
                         }
                         else

@@ -256,6 +256,7 @@ public class EnemySoldier : SoldierBase
                     p1 = AttackPoint.position;
                     p2 = transform.position;
                     p1.y = p2.y;
+                    mNavAgent.isStopped = false;
                     mNavAgent.SetDestination(p1);
                     uStatus = UnitStatus.AttackToPoint;
                     mAnim.SetBool("Run", true);
@@ -342,6 +343,7 @@ public class EnemySoldier : SoldierBase
             mAnim.SetBool("Run", false);
         }else
         {
+            mNavAgent.isStopped = false;
             mNavAgent.SetDestination(mTarget.position);
             transform.LookAt(mTarget);
             if(Vector3.Distance(transform.position, mTarget.position) < AttackDistance)

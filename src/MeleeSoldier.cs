@@ -120,8 +120,6 @@ public class MeleeSoldier : SoldierBase
         else
         {
             // A wall unit with no enemies in range but a kept target returns to Attacking.
-            // OnAttacking sends it back to Idle after each interval while that target stays out of
-            // range, without clearing mTarget.
             if (mTarget != null && IsOnWall)
             {
                 uStatus = UnitStatus.Attacking;
@@ -140,6 +138,7 @@ public class MeleeSoldier : SoldierBase
         else
         {
             // The destination is reset every frame because the target keeps moving.
+            mNavAgent.isStopped = false;
             mNavAgent.SetDestination(mTarget.position);
             transform.LookAt(mTarget);
             // On reaching range, the agent is stopped and its path cleared so it stops pushing
@@ -175,6 +174,7 @@ public class MeleeSoldier : SoldierBase
                     // already queued attack animation from playing.
                     if (mTarget.GetComponent<UnitBase>().uStatus == UnitStatus.Death)
                     {
+                        mTarget = null;
                         uStatus = UnitStatus.Idle;
                         mAnim.ResetTrigger("Attack");
                     }
@@ -195,6 +195,7 @@ public class MeleeSoldier : SoldierBase
                     // range.
                     if (IsOnWall)
                     {
+                        mTarget = null;
                         uStatus = UnitStatus.Idle;
                         AttackTimer = 0;
                         mAnim.ResetTrigger("Attack");

@@ -1,6 +1,7 @@
 /*
  * Flies a projectile on a ballistic arc toward a target Transform and applies damage when it
- * arrives. SetTarget must be called first; until then Update does nothing.
+ * arrives. SetTarget must be called as soon as the arrow is made; an arrow without a target, or
+ * whose target is gone, is destroyed.
  */
 using UnityEngine;
 
@@ -55,11 +56,15 @@ public class NormalArrow : MonoBehaviour
     void Update()
     {
         if (TargetUnit == null)
+        {
+            Destroy(gameObject);
             return;
+        }
         // On arrival, units tagged Soldier or Enemy are damaged through SoldierBase, and buildings
         // and fortresses through BuildingBase. Other tags take no damage, and the arrow is
-        // destroyed either way.
-        if (Vector3.Distance(transform.position, TargetUnit.position) < 0.05f)
+        // destroyed either way. The arrow arrives when its flight time (2 × verticalSpeed ÷
+        // gravity) is up, wherever the target has moved.
+        if (Vector3.Distance(transform.position, TargetUnit.position) < 0.05f || TotalTime >= 2 * verticalSpeed / gravity)
         {
             if (TargetUnit.CompareTag("Soldier") || TargetUnit.CompareTag("Enemy"))
             {

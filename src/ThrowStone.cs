@@ -40,13 +40,18 @@ public class ThrowStone : MonoBehaviour
             if (Vector3.Distance(transform.position, TargetPoint) > 0.05f)
             {
                 transform.LookAt(TargetPoint);
-                transform.position += transform.forward * 5.25f * Time.deltaTime;
+                transform.position = Vector3.MoveTowards(transform.position, TargetPoint, 5.25f * Time.deltaTime);
+            }
+            else if (!mCollider.enabled)
+            {
+                // On landing, the collider is enabled; its trigger callbacks fill Targets before the
+                // next frame.
+                mCollider.enabled = true;
             }
             else
             {
-                // On landing, the collider is enabled, the effect and sound play, and each unit in
-                // Targets at that moment takes damage.
-                mCollider.enabled = true;
+                // A frame after landing, the effect and sound play, and each unit in Targets at that
+                // moment takes damage.
                 IsThrowing = false;
                 SingletonMono<EffectManager>.Instance.CreateEffectAtPoint(0, transform.position);
                 SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(15, transform.position);

@@ -94,6 +94,9 @@ public class GameJobTests
         Assert.Contains("unit 2001 #100002 Building HP 250/250 Idle at (0.64, 0.10, -17.16) cells 1", s);
         Assert.Contains("PopulationText: 1/14", s);
         Assert.Contains("MoneyText: 2620", s);
+        // Dropped onto a wall straight from the field, with no free cell passed on the way.
+        Run("click FortressButton", "drag 1004 " + At(61), "click SoldierButton", "drag 3010 " + At(63));
+        Assert.Equal(2, Regex.Matches(Run("map"), "on a wall").Count);
     }
 
     [Fact]
@@ -203,6 +206,31 @@ public class GameJobTests
         Assert.Contains("LevelText: 第 1 - 1 关", back);
         Assert.Contains("unit 3016 #200001 Soldier HP 1000/1000 Idle at (0.00, 0.00, -16.52) cell 0", back);
         Assert.Contains("unit 3001 #200002 Soldier HP 100/100 Idle at (0.00, 0.00, -19.08) cell 18", back);
+    }
+
+    [Fact]
+    public void InABattleUnitsTurnToTheNextEnemyChaseItAndTheirArrowsLand()
+    {
+        const string won = "EnemyInfo: 敌方单位:<color=red>0/3</color>";
+        // A soldier in front turns to the next enemy after each kill and runs after it.
+        Game();
+        Run("click DeployButton", "drag 3001 " + At(18), "click PackupButton", "wait 1", "click BeginGameButton");
+        Assert.Contains(won, Run("wait 14", "show"));
+        // Enemies that have killed a soldier walk on to Arthur.
+        Game();
+        Run("click DeployButton", "drag 3005 " + At(48), "click PackupButton", "wait 1", "click BeginGameButton");
+        Assert.Contains(won, Run("wait 25", "show"));
+        // An archer on a wall turns to the enemy at its fortress once its first target walks off.
+        Game();
+        Run("click AddGoldButton", "click MessageConfirmButton", "click DeployButton", "click FortressButton", "drag 1004 " + At(45));
+        Run("click SoldierButton", "drag 3010 " + At(47), "click PackupButton", "wait 1", "click BeginGameButton");
+        Assert.Contains(won, Run("wait 15", "show"));
+        // Archers on a wall at double speed: every arrow lands, and none is left flying.
+        Game();
+        Run("click AddGoldButton", "click MessageConfirmButton", "click DeployButton", "click FortressButton", "drag 1004 " + At(48));
+        Run("click SoldierButton", "drag 3010 " + At(48), "drag 3010 " + At(49), "click PackupButton", "wait 1");
+        Assert.Contains(won, Run("click BeginGameButton", "click SpeedSwitchButton", "wait 26", "show"));
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<CrossbowArrow>());
     }
 
     [Fact]

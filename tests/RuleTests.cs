@@ -194,6 +194,40 @@ public class RuleTests
         Assert.Equal(hp, soldier.HP);
     }
 
+    // A projectile as its shooter makes it: placed, then handed its target at once.
+    static T Projectile<T>(Vector3 at) where T : Component
+    {
+        GameObject go = new GameObject(typeof(T).Name) { tag = "Arrow" };
+        go.transform.position = at;
+        return go.AddComponent<T>();
+    }
+
+    [Fact]
+    public void ProjectilesHitWhereTheyLandAndGoWhenTheirTargetIsGone()
+    {
+        Game();
+        Building home = Unit<Building>(2000);
+        GameObject shooter = GM.MainArthur;
+        NormalArrow arrow = Projectile<NormalArrow>(new Vector3(-3, 1.2f, -18));
+        arrow.SetTarget(shooter, home.transform, 30);
+        SphereCollider sphere = Projectile<SphereCollider>(new Vector3(-4, 1, -18));
+        sphere.isTrigger = true;
+        sphere.enabled = false;
+        sphere.gameObject.AddComponent<ThrowStone>().SetTarget(shooter, 40, home.transform.position + new Vector3(0.5f, 0, 0));
+        Run("wait 2");
+        Assert.True(arrow == null && sphere == null);
+        Assert.Equal(2000 - 30 - 40, home.HP);
+
+        GameObject gone = new GameObject("Target");
+        NormalArrow arc = Projectile<NormalArrow>(new Vector3(-5, 1.2f, -18));
+        arc.SetTarget(shooter, gone.transform, 30);
+        CrossbowArrow bolt = Projectile<CrossbowArrow>(new Vector3(-5, 1.2f, -18));
+        bolt.SetTarget(shooter, gone.transform, 30);
+        UnityEngine.Object.Destroy(gone);
+        Run("wait 0.5");
+        Assert.True(arc == null && bolt == null);
+    }
+
     [Fact]
     public void PPTimerCountsDown180SecondsThenStopsAtTheMaximum()
     {

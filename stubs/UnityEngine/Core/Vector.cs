@@ -103,6 +103,13 @@ namespace UnityEngine
             return a + (b - a) * t;
         }
 
+        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
+        {
+            Vector3 to = target - current;
+            float d = to.magnitude;
+            return d <= maxDistanceDelta || d == 0f ? target : current + to / d * maxDistanceDelta;
+        }
+
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
         public static Vector3 Cross(Vector3 a, Vector3 b)

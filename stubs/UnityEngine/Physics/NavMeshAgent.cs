@@ -14,7 +14,6 @@ namespace UnityEngine.AI
         {
             destination = target;
             hasPath = true;
-            isStopped = false;
             return true;
         }
 
