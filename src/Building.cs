@@ -16,12 +16,12 @@ public class Building : BuildingBase
         base.OnTakeDamage(source,damage);
         if (uStatus == UnitStatus.Death) return;
         SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(7, transform.position);
-        if (HP <= MaxHP * 0.7f)
+        damage -= SingletonMono<GamingManager>.Instance.AdditionBuildingDM;
+        damage = Mathf.Max(1, damage);
+        if (HP - damage <= MaxHP * 0.7f)
         {
             SmokeEffect.Show();
         }
-        damage -= SingletonMono<GamingManager>.Instance.AdditionBuildingDM;
-        damage = Mathf.Max(1, damage);
         HP -= damage;
         if (HP <= 0)
         {

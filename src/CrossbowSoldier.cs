@@ -26,7 +26,7 @@ public class CrossbowSoldier : SoldierBase
     {
         if(CompareTag("Soldier"))
         {
-            CurrentGrid.CleanUnit();
+            CurrentGrid?.CleanUnit();
             CurrentGrid = null;
         }
     }

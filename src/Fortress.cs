@@ -23,7 +23,7 @@ public class Fortress : BuildingBase
         SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(7, transform.position);
         damage -= SingletonMono<GamingManager>.Instance.AdditionBuildingDM;
         if (damage <= 0) damage = 1;
-        if (HP <= MaxHP * 0.5f)
+        if (HP - damage <= MaxHP * 0.5f)
         {
             if(UnitID!=1001)
                 SmokeEffect.Show();
