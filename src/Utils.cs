@@ -7,6 +7,7 @@
 using System.Numerics;
 using System.Text;
 using UnityEngine;
+using Vector3 = UnityEngine.Vector3;
 public static class Utils
 {
     public static string NumberAbbreviation(long num)
