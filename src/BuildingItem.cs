@@ -51,6 +51,11 @@ public class BuildingItem : MonoBehaviour
 
     private void OnClickUnlock()
     {
+        if (SingletonMono<GamingManager>.Instance.PlayerGold < Price)
+        {
+            UIManager.Instance.ShowMessage("金币不足!");
+            return;
+        }
         SingletonMono<GamingManager>.Instance.AddUnlockBuilding(BuildingID);
         SingletonMono<GamingManager>.Instance.AddGold(-Price);
         UIManager.Instance.ShowMessage("成功解锁:" + BuildingName.text);

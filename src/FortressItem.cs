@@ -35,6 +35,11 @@ public class FortressItem : MonoEnhanced
 
     private void OnClickUnlock()
     {
+        if (GamingManager.Instance.PlayerGold < Price)
+        {
+            UIManager.Instance.ShowMessage("金币不足!");
+            return;
+        }
         GamingManager.Instance.AddUnlockFortress(FortressID);
         GamingManager.Instance.AddGold(-Price);
         UIManager.Instance.ShowMessage("成功解锁:" + FortressName.text);

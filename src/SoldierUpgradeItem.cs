@@ -127,6 +127,11 @@ public class SoldierUpgradeItem : MonoBehaviour
             {
                 return;
             }
+            if (SingletonMono<GamingManager>.Instance.PlayerGold < Price)
+            {
+                UIManager.Instance.ShowMessage("金币不足!");
+                return;
+            }
             SingletonMono<AudioManager>.Instance.PlaySound(SoundIndex.Succed);
             updateInfo = SingletonMono<GamingManager>.Instance.OnUpdateInfo(UpgradeSoldierID);
             SingletonMono<GamingManager>.Instance.AddGold(-Price);

@@ -159,6 +159,20 @@ public class GameJobTests
         Assert.True(GM.CheckBuildings(2002) && GM.CheckFortress(1009) && GM.CheckUnlockUnit(3003));
         Assert.False(GM.CheckUnlockUnit(3012));
         Assert.Equal(2, GM.GetUpateInfo(3001).Level);
+        // An upgrade or a fortress dearer than the gold left is refused too.
+        Run("click MessageConfirmButton", "click UpgradeButton3001", "click MessageConfirmButton");
+        Assert.Contains("MessageText: 金币不足!", Run("click UpgradeButton3001", "show"));
+        string fortress = Run("click MessageConfirmButton", "click ShopFortressButton", "click UnlockButton1010", "show");
+        Assert.Contains("MessageText: 金币不足!", fortress);
+        Assert.Contains("MoneyText: 150", fortress);
+        Assert.True(GM.GetUpateInfo(3001).Level == 3 && !GM.CheckFortress(1010));
+        // So is a building whose button was shown before another unlock spent the gold.
+        Game();
+        Run("click AddGoldButton", "click MessageConfirmButton", "click ShopButton", "wait 1", "click ShopBuildingButton");
+        string building = Run("click UnlockButton2006", "click MessageConfirmButton", "click UnlockButton2003", "show");
+        Assert.Contains("MessageText: 金币不足!", building);
+        Assert.Contains("MoneyText: 1200", building);
+        Assert.False(GM.CheckBuildings(2003));
     }
 
     [Fact]
