@@ -2,8 +2,8 @@
  * Runs web requests as coroutines on one persistent helper object: text or byte GETs, form POSTs,
  * and a download that can drive a Text and a Slider. The download shares state with LateUpdate:
  * the coroutine stores the request and raises updateDownloadProgress, LateUpdate copies the
- * request's progress into the widgets every frame while the flag is up, and the coroutine clears
- * the flag and widget references when it ends.
+ * request's progress into the widgets every frame while the flag is up, and the latest download's
+ * coroutine clears the flag and widget references when it ends.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -46,12 +46,13 @@ public class UnityHttpHelper : SingletonMono<UnityHttpHelper>
     {
         UnityWebRequest request = UnityWebRequest.Get(url);
         yield return request.SendWebRequest();
-        // isDone is true once SendWebRequest finishes, failed or not, so the callback receives
-        // whatever body arrived with no error status.
-        if (request.isDone)
+        // Only a request that succeeded hands its body on; with no connection or an error status
+        // the callback does not run. The request is disposed once it is done.
+        if (request.result == UnityWebRequest.Result.Success)
         {
             callback?.Invoke(request.downloadHandler.text);
         }
+        request.Dispose();
     }
     /// <summary>
     /// 使用UnityWebRequest网络请求
@@ -71,10 +72,11 @@ public class UnityHttpHelper : SingletonMono<UnityHttpHelper>
     {
         UnityWebRequest request = UnityWebRequest.Get(url);
         yield return request.SendWebRequest();
-        if (request.isDone)
+        if (request.result == UnityWebRequest.Result.Success)
         {
             callback?.Invoke(request.downloadHandler.data);
         }
+        request.Dispose();
     }
     /// <summary>
     /// 使用UnityWebRequest网络请求
@@ -110,16 +112,21 @@ public class UnityHttpHelper : SingletonMono<UnityHttpHelper>
         {
             updateDownloadProgress = true;
         }
-        this.downloadRequest = UnityWebRequest.Get(url);
-        yield return downloadRequest.SendWebRequest();
-        if (downloadRequest.isDone)
+        UnityWebRequest request = this.downloadRequest = UnityWebRequest.Get(url);
+        yield return request.SendWebRequest();
+        if (request.result == UnityWebRequest.Result.Success)
         {
-            callback?.Invoke(downloadRequest.downloadHandler.data);
+            callback?.Invoke(request.downloadHandler.data);
         }
-        updateDownloadProgress = false;
-        // Widget references are cleared, so each download must pass its widgets again.
-        mProgressSlider = null;
-        mProgressText = null;
+        // Only the latest download clears the flag and the widget references, so an earlier one
+        // ending leaves a tracked download running. Each download must pass its widgets again.
+        if (this.downloadRequest == request)
+        {
+            updateDownloadProgress = false;
+            mProgressSlider = null;
+            mProgressText = null;
+        }
+        request.Dispose();
     }
     /// <summary>
     /// 使用UnityWebRequest网络请求
@@ -142,10 +149,11 @@ public class UnityHttpHelper : SingletonMono<UnityHttpHelper>
         // The dictionary entries are sent as form fields.
         UnityWebRequest request = UnityWebRequest.Post(url, datas);
         yield return request.SendWebRequest();
-        if (request.isDone)
+        if (request.result == UnityWebRequest.Result.Success)
         {
             callback?.Invoke(request.downloadHandler.text);
         }
+        request.Dispose();
     }
 
     private void LateUpdate()

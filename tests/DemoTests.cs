@@ -73,11 +73,12 @@ public class DemoTests
             {
             }
         }
-        Task.Run(() =>
+        Task server = Task.Run(() =>
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < 5; i++)
             {
                 HttpListenerContext c = listener.GetContext();
+                c.Response.StatusCode = c.Request.Url.AbsolutePath == "/missing" ? 404 : 200;
                 string body = c.Request.HttpMethod == "POST"
                     ? "posted " + new System.IO.StreamReader(c.Request.InputStream).ReadToEnd()
                     : "hello " + c.Request.Url.AbsolutePath;
@@ -94,12 +95,18 @@ public class DemoTests
         UnityHttpHelper.Instance.UnityHTTPGet(url + "/bytes", (byte[] b) => results.Add(Encoding.UTF8.GetString(b)));
         UnityHttpHelper.Instance.UnityHTTPDownload(url + "/file", b => results.Add(Encoding.UTF8.GetString(b)), text, slider);
         UnityHttpHelper.Instance.UnityPost(url + "/form", new Dictionary<string, string> { { "a", "1" } }, s => results.Add(s));
-        for (int i = 0; i < 500 && results.Count < 4; i++)
+        UnityHttpHelper.Instance.UnityHTTPGet(url + "/missing", (string s) => results.Add("failed " + s));
+        for (int i = 0; i < 500 && (results.Count < 4 || !server.IsCompleted); i++)
         {
             EngineLoop.Step();
             Thread.Sleep(10);
         }
-        EngineLoop.Step();
+        for (int i = 0; i < 50; i++)
+        {
+            EngineLoop.Step();
+            Thread.Sleep(10);
+        }
+        Assert.Equal(4, results.Count);
         Assert.Contains("hello /text", results);
         Assert.Contains("hello /bytes", results);
         Assert.Contains("hello /file", results);

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Networking's UnityWebRequest (the engine is not on this machine): real
 // HTTP through HttpClient on a worker task; the frame runner polls it and marks the request done
-// on the first frame after the response has been read (a failed request ends done with no body).
+// on the first frame after the response has been read (a failed request ends done with no body, or
+// with the body of its error status, and a result other than Success).
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
@@ -12,6 +13,14 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequest
     {
+        public enum Result
+        {
+            InProgress,
+            Success,
+            ConnectionError,
+            ProtocolError
+        }
+
         private static readonly HttpClient Client = new HttpClient();
 
         private readonly HttpMethod method;
@@ -19,9 +28,11 @@ namespace UnityEngine.Networking
         private readonly HttpContent content;
         private long received;
         private long total;
+        private int status;
 
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
         public bool isDone { get; private set; }
+        public Result result { get; private set; }
 
         private UnityWebRequest(HttpMethod method, string url, HttpContent content)
         {
@@ -64,6 +75,7 @@ namespace UnityEngine.Networking
                     return true;
                 }
                 downloadHandler.data = task.IsCompletedSuccessfully ? task.Result : new byte[0];
+                result = !task.IsCompletedSuccessfully ? Result.ConnectionError : status >= 400 ? Result.ProtocolError : Result.Success;
                 isDone = true;
                 operation.isDone = true;
                 return false;
@@ -75,6 +87,7 @@ namespace UnityEngine.Networking
         {
             using HttpRequestMessage request = new HttpRequestMessage(method, url) { Content = content };
             using HttpResponseMessage response = await Client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead);
+            status = (int)response.StatusCode;
             Interlocked.Exchange(ref total, response.Content.Headers.ContentLength ?? 0);
             using Stream stream = await response.Content.ReadAsStreamAsync();
             MemoryStream body = new MemoryStream();
@@ -86,6 +99,12 @@ namespace UnityEngine.Networking
                 Interlocked.Add(ref received, count);
             }
             return body.ToArray();
+        }
+
+        // Releases the form body a POST holds.
+        public void Dispose()
+        {
+            content?.Dispose();
         }
     }
 
