@@ -13,8 +13,10 @@ public class BannerExample : MonoBehaviour
     public void LoadAndShowBanner()
     {
         AdSize adSize = new AdSize(375, 60);
-        // Each call builds a new ad and replaces the field, so CloseBannerAdView acts only on the
-        // most recent banner.
+        // The previous banner is closed first; each call builds a new ad and replaces the field, so
+        // CloseBannerAdView acts only on the most recent banner.
+        if (ad != null)
+            CloseBannerAdView();
         ad = new UnifiedBannerAd(Constants.bannerPosId, adSize);
         ad.SetListener(new ExampleBannerListener());
         ad.LoadAndShowAd();

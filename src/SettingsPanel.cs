@@ -98,6 +98,7 @@ public class SettingsPanel : MonoEnhanced
         {
             Application.targetFrameRate = 30;
             GlobalLight.shadows = LightShadows.None;
+            QualitySettings.vSyncCount = 0;
         }
     }
 

@@ -25,9 +25,10 @@ public class SingletonMono<T> : MonoEnhanced where T : MonoEnhanced
 
     public virtual void RemoveIntance()
     {
-        // Only the reference is cleared; the old GameObject stays alive, and the next Instance
-        // read creates another one.
+        // The reference is cleared and the old GameObject destroyed; the next Instance read
+        // creates another one.
         _instance = null;
+        Destroy(gameObject);
     }
 
 }
