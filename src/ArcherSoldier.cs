@@ -19,6 +19,7 @@ public class ArcherSoldier : SoldierBase
     {
         base.OnTakeDamage(source, damage);
         damage -= SingletonMono<GamingManager>.Instance.AdditionDamageMinus;
+        damage = Mathf.Max(1, damage);
         HP -= damage;
         if (HP <= 0)
         {

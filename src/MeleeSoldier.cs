@@ -556,8 +556,9 @@ public class MeleeSoldier : SoldierBase
             }
         }
         // Incoming damage is reduced by a global amount: 30 damage with AdditionDamageMinus 5
-        // removes 25 HP. HP is clamped at 0 before OnDeath runs.
-        HP -= (damage - SingletonMono<GamingManager>.Instance.AdditionDamageMinus);
+        // removes 25 HP, and a hit no larger than the reduction still removes 1. HP is clamped at 0
+        // before OnDeath runs.
+        HP -= Mathf.Max(1, damage - SingletonMono<GamingManager>.Instance.AdditionDamageMinus);
         if (HP <= 0)
         {
             HP = 0;

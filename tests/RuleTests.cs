@@ -182,6 +182,8 @@ public class RuleTests
     [Theory]
     [InlineData(false, 30, 73)]
     [InlineData(true, 30, 73)]
+    [InlineData(false, 2, 99)]
+    [InlineData(true, 2, 99)]
     public void ShieldWorkshopReducesTheDamageSoldiersTake(bool archer, int damage, int hp)
     {
         Game();
