@@ -101,10 +101,10 @@ namespace UnityEngine.Networking
             return body.ToArray();
         }
 
-        // Releases the form body a POST holds.
+        // Nothing is left to release here: the HTTP message and its form body go when the reply
+        // has been read.
         public void Dispose()
         {
-            content?.Dispose();
         }
     }
 
