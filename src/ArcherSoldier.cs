@@ -18,7 +18,7 @@ public class ArcherSoldier : SoldierBase
     public override void OnTakeDamage(GameObject source, int damage)
     {
         base.OnTakeDamage(source, damage);
-        damage -= SingletonMono<GamingManager>.Instance.AdditionDamageMinus;
+        damage -= GamingManager.Instance.AdditionDamageMinus;
         damage = Mathf.Max(1, damage);
         HP -= damage;
         if (HP <= 0)
@@ -46,7 +46,7 @@ public class ArcherSoldier : SoldierBase
         mData.GridIDs = new int[1];
         mData.GridIDs[0] = CurrentGrid.GridIndex;
 
-        SingletonMono<GamingManager>.Instance.AddMapUnit(mData);
+        GamingManager.Instance.AddMapUnit(mData);
     }
 
     public override void OnRefreshUnitAttrs()
@@ -63,7 +63,7 @@ public class ArcherSoldier : SoldierBase
     {
         base.UpgradeInfo();
         mData.UnitHP = HP;
-        SingletonMono<GamingManager>.Instance.UpdateMapUnitInfo(mData);
+        GamingManager.Instance.UpdateMapUnitInfo(mData);
     }
 
     public override void UpgradePosInfo()
@@ -72,7 +72,7 @@ public class ArcherSoldier : SoldierBase
         mData.PosX = transform.position.x;
         mData.PosZ = transform.position.z;
         mData.GridIDs[0] = this.CurrentGrid.GridIndex;
-        SingletonMono<GamingManager>.Instance.UpdateMapUnitInfo(mData);
+        GamingManager.Instance.UpdateMapUnitInfo(mData);
     }
 
     public override void OnDeath()

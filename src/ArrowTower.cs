@@ -71,15 +71,15 @@ public class ArrowTower : Fortress
             grid.SetUnitObj(gameObject);
             AssmbleGrids++;
         }
-        SingletonMono<BattleSystem>.Instance.AddBuilding(this);
+        BattleSystem.Instance.AddBuilding(this);
     }
 
     public override void OnDeath()
     {
         base.OnDeath();
-        SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(SoundIndex.ArrowTower_Death, transform.position);
-        SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(SoundIndex.Boom_M, transform.position);
-        SingletonMono<EffectManager>.Instance.CreateEffectAtPoint(1, transform.position);
+        AudioManager.Instance.PlaySoundAtPoint(SoundIndex.ArrowTower_Death, transform.position);
+        AudioManager.Instance.PlaySoundAtPoint(SoundIndex.Boom_M, transform.position);
+        EffectManager.Instance.CreateEffectAtPoint(1, transform.position);
         Destroy(this.gameObject, 2.5f);
     }
 

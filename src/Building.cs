@@ -15,8 +15,8 @@ public class Building : BuildingBase
     {
         base.OnTakeDamage(source,damage);
         if (uStatus == UnitStatus.Death) return;
-        SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(7, transform.position);
-        damage -= SingletonMono<GamingManager>.Instance.AdditionBuildingDM;
+        AudioManager.Instance.PlaySoundAtPoint(7, transform.position);
+        damage -= GamingManager.Instance.AdditionBuildingDM;
         damage = Mathf.Max(1, damage);
         if (HP - damage <= MaxHP * 0.7f)
         {
@@ -43,16 +43,16 @@ public class Building : BuildingBase
         mData.UnitHP = HP;
         mData.PosX = transform.position.x;
         mData.PosZ = transform.position.z;
-        SingletonMono<GamingManager>.Instance.AddMapUnit(mData);
+        GamingManager.Instance.AddMapUnit(mData);
         ApplyProperty(true);
-        SingletonMono<BattleSystem>.Instance.AddBuilding(this);
+        BattleSystem.Instance.AddBuilding(this);
     }
 
     public override void UpgradeInfo()
     {
         base.UpgradeInfo();
         mData.UnitHP = HP;
-        SingletonMono<GamingManager>.Instance.UpdateMapUnitInfo(mData);
+        GamingManager.Instance.UpdateMapUnitInfo(mData);
         if (HP >= (int)(MaxHP * 0.7f)) SmokeEffect?.Hide();
     }
 
@@ -84,7 +84,7 @@ public class Building : BuildingBase
             AssmbleGrids++;
         }
         ApplyProperty(true);
-        SingletonMono<BattleSystem>.Instance.AddBuilding(this);
+        BattleSystem.Instance.AddBuilding(this);
     }
     public override void OnDeath()
     {
@@ -93,10 +93,10 @@ public class Building : BuildingBase
         {
             HP = MaxHP;
             SmokeEffect?.Hide();
-            SingletonMono<EffectManager>.Instance.CreateEffectAtPoint(3, transform.position);
+            EffectManager.Instance.CreateEffectAtPoint(3, transform.position);
             StartCoroutineDelay(1, () =>
             {
-                SingletonMono<BattleSystem>.Instance.OnBattleEnd(false);
+                BattleSystem.Instance.OnBattleEnd(false);
             });
         }
         else
@@ -106,11 +106,11 @@ public class Building : BuildingBase
                 Grids[i].CleanUnit();
             }
             ApplyProperty(false);
-            SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(0, transform.position);
-            SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(14, transform.position);
-            SingletonMono<EffectManager>.Instance.CreateEffectAtPoint(1, transform.position);
-            SingletonMono<BattleSystem>.Instance.AddDeathUnit(this);
-            SingletonMono<BattleSystem>.Instance.RemoveBuilding(this);
+            AudioManager.Instance.PlaySoundAtPoint(0, transform.position);
+            AudioManager.Instance.PlaySoundAtPoint(14, transform.position);
+            EffectManager.Instance.CreateEffectAtPoint(1, transform.position);
+            BattleSystem.Instance.AddDeathUnit(this);
+            BattleSystem.Instance.RemoveBuilding(this);
             Object.Destroy(gameObject, 0.1f);
         }
     }
@@ -121,22 +121,22 @@ public class Building : BuildingBase
             switch (buildingProperty)
             {
                 case BuildingProperty.Attack:
-                    SingletonMono<GamingManager>.Instance.AddAttack((int)PropertyValue);
+                    GamingManager.Instance.AddAttack((int)PropertyValue);
                     break;
                 case BuildingProperty.DamageMinus:
-                    SingletonMono<GamingManager>.Instance.AddDamageMinus((int)PropertyValue);
+                    GamingManager.Instance.AddDamageMinus((int)PropertyValue);
                     break;
                 case BuildingProperty.Speed:
-                    SingletonMono<GamingManager>.Instance.AddSpeed(PropertyValue);
+                    GamingManager.Instance.AddSpeed(PropertyValue);
                     break;
                 case BuildingProperty.Population:
-                    SingletonMono<GamingManager>.Instance.AddPopulation((int)PropertyValue);
+                    GamingManager.Instance.AddPopulation((int)PropertyValue);
                     break;
                 case BuildingProperty.RemoteAttack:
-                    SingletonMono<GamingManager>.Instance.AddRemoteAttack((int)PropertyValue);
+                    GamingManager.Instance.AddRemoteAttack((int)PropertyValue);
                     break;
                 case BuildingProperty.BuildingDM:
-                    SingletonMono<GamingManager>.Instance.AddBuildingDM((int)PropertyValue);
+                    GamingManager.Instance.AddBuildingDM((int)PropertyValue);
                     break;
             }
         }
@@ -145,22 +145,22 @@ public class Building : BuildingBase
             switch (buildingProperty)
             {
                 case BuildingProperty.Attack:
-                    SingletonMono<GamingManager>.Instance.AddAttack(-(int)PropertyValue);
+                    GamingManager.Instance.AddAttack(-(int)PropertyValue);
                     break;
                 case BuildingProperty.DamageMinus:
-                    SingletonMono<GamingManager>.Instance.AddDamageMinus(-(int)PropertyValue);
+                    GamingManager.Instance.AddDamageMinus(-(int)PropertyValue);
                     break;
                 case BuildingProperty.Speed:
-                    SingletonMono<GamingManager>.Instance.AddSpeed(-PropertyValue);
+                    GamingManager.Instance.AddSpeed(-PropertyValue);
                     break;
                 case BuildingProperty.Population:
-                    SingletonMono<GamingManager>.Instance.AddPopulation(-(int)PropertyValue);
+                    GamingManager.Instance.AddPopulation(-(int)PropertyValue);
                     break;
                 case BuildingProperty.RemoteAttack:
-                    SingletonMono<GamingManager>.Instance.AddRemoteAttack(-(int)PropertyValue);
+                    GamingManager.Instance.AddRemoteAttack(-(int)PropertyValue);
                     break;
                 case BuildingProperty.BuildingDM:
-                    SingletonMono<GamingManager>.Instance.AddBuildingDM(-(int)PropertyValue);
+                    GamingManager.Instance.AddBuildingDM(-(int)PropertyValue);
                     break;
             }
         }

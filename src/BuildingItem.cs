@@ -25,7 +25,7 @@ public class BuildingItem : MonoBehaviour
         BuildingDes.text = ConstData.BuildingDes[BuildingID - 2001];
         HPText.text = ConstData.BuildingAttrs[BuildingID - 2001].ToString();
 
-        if(SingletonMono<GamingManager>.Instance.CheckBuildings(BuildingID))
+        if(GamingManager.Instance.CheckBuildings(BuildingID))
         {
             PriceText.gameObject.Hide();
             UnlockButton.Hide();
@@ -40,7 +40,7 @@ public class BuildingItem : MonoBehaviour
             BuildingDes.text = "自动解锁:通关" + ConstData.NumToLevel(ConstData.BuildingUnlockConditions[BuildingID - 2001, 0]);
         }
 
-        if (Price > SingletonMono<GamingManager>.Instance.PlayerGold)
+        if (Price > GamingManager.Instance.PlayerGold)
         {
             UnlockButton.Hide();
             return;
@@ -51,13 +51,13 @@ public class BuildingItem : MonoBehaviour
 
     private void OnClickUnlock()
     {
-        if (SingletonMono<GamingManager>.Instance.PlayerGold < Price)
+        if (GamingManager.Instance.PlayerGold < Price)
         {
             UIManager.Instance.ShowMessage("金币不足!");
             return;
         }
-        SingletonMono<GamingManager>.Instance.AddUnlockBuilding(BuildingID);
-        SingletonMono<GamingManager>.Instance.AddGold(-Price);
+        GamingManager.Instance.AddUnlockBuilding(BuildingID);
+        GamingManager.Instance.AddGold(-Price);
         UIManager.Instance.ShowMessage("成功解锁:" + BuildingName.text);
 
         UnlockButton.Hide();

@@ -76,7 +76,7 @@ public class DeployItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     {
         mDragRect.transform.position = eventData.position;
         screenRay = Camera.main.ScreenPointToRay(Input.mousePosition);
-        SingletonMono<GamingManager>.Instance.SetCameraMove(false);
+        GamingManager.Instance.SetCameraMove(false);
         if (IsNotOnUI())
         {
             check = Physics.Raycast(screenRay, out hitInfo);
@@ -165,10 +165,10 @@ public class DeployItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     {
         Destroy(mDragRect.gameObject);
         Resources.UnloadUnusedAssets();
-        SingletonMono<GamingManager>.Instance.SetCameraMove(true);
+        GamingManager.Instance.SetCameraMove(true);
         IsDrag = false;
         DragImgParent.CanOpreta = true;
-        if (ReadyToDeploy && SingletonMono<GamingManager>.Instance.PlayerGold >= Price)
+        if (ReadyToDeploy && GamingManager.Instance.PlayerGold >= Price)
         {
             if (IsBuilding)
             {
@@ -178,10 +178,10 @@ public class DeployItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
                     {
                         grids.SetUnitObj(UnitObj);
                     }
-                    SingletonMono<GamingManager>.Instance.AddGold(-Price);
-                    SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(1, Camera.main.transform.position);
-                    SingletonMono<GamingManager>.Instance.AddBuildingInstanceID();
-                    UnitObj.GetComponent<BuildingBase>().InstanceID = SingletonMono<GamingManager>.Instance.BuildingInstanceID;
+                    GamingManager.Instance.AddGold(-Price);
+                    AudioManager.Instance.PlaySoundAtPoint(1, Camera.main.transform.position);
+                    GamingManager.Instance.AddBuildingInstanceID();
+                    UnitObj.GetComponent<BuildingBase>().InstanceID = GamingManager.Instance.BuildingInstanceID;
                     if (UnitObj.CompareTag("Building"))
                     {
                         UnitObj.GetComponent<Building>().OnDeploy();
@@ -190,48 +190,48 @@ public class DeployItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
                     {
                         UnitObj.GetComponent<Fortress>().OnDeploy();
                     }
-                    SingletonMono<GamingManager>.Instance.MapUnits.Add(UnitObj);
+                    GamingManager.Instance.MapUnits.Add(UnitObj);
                     DragImgParent.AddUnit(UnitObj.GetComponent<UnitBase>());
                 }
                 else
                 {
-                    SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(2, Camera.main.transform.position);
+                    AudioManager.Instance.PlaySoundAtPoint(2, Camera.main.transform.position);
                     Destroy(UnitObj);
                     bBase = null;
                 }
             }
             else
             {
-                if (SingletonMono<GamingManager>.Instance.OnAddPopulation(1))
+                if (GamingManager.Instance.OnAddPopulation(1))
                 {
                     if (IsDeployToWall == false)
                     {
                         mTargetGrid.SetUnitObj(UnitObj);
                         UnitObj.GetComponent<SoldierBase>().SetGrid(mTargetGrid);
-                        SingletonMono<GamingManager>.Instance.AddGold(-Price);
-                        SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(1, Camera.main.transform.position);
-                        SingletonMono<GamingManager>.Instance.AddSoldierInstanceID();
-                        UnitObj.GetComponent<SoldierBase>().InstanceID = SingletonMono<GamingManager>.Instance.SoldierInstanceID;
+                        GamingManager.Instance.AddGold(-Price);
+                        AudioManager.Instance.PlaySoundAtPoint(1, Camera.main.transform.position);
+                        GamingManager.Instance.AddSoldierInstanceID();
+                        UnitObj.GetComponent<SoldierBase>().InstanceID = GamingManager.Instance.SoldierInstanceID;
                         UnitObj.GetComponent<SoldierBase>().OnDeploy();
-                        SingletonMono<GamingManager>.Instance.MapUnits.Add(UnitObj);
+                        GamingManager.Instance.MapUnits.Add(UnitObj);
                         DragImgParent.AddUnit(UnitObj.GetComponent<UnitBase>());
                     }
                     else
                     {
                         deployWall.SetDeployUnit(UnitObj);
-                        SingletonMono<GamingManager>.Instance.AddGold(-Price);
-                        SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(1, Camera.main.transform.position);
-                        SingletonMono<GamingManager>.Instance.AddSoldierInstanceID();
-                        UnitObj.GetComponent<SoldierBase>().InstanceID = SingletonMono<GamingManager>.Instance.SoldierInstanceID;
+                        GamingManager.Instance.AddGold(-Price);
+                        AudioManager.Instance.PlaySoundAtPoint(1, Camera.main.transform.position);
+                        GamingManager.Instance.AddSoldierInstanceID();
+                        UnitObj.GetComponent<SoldierBase>().InstanceID = GamingManager.Instance.SoldierInstanceID;
                         UnitObj.GetComponent<MeleeSoldier>().OnDeployWall(deployWall.UnitID, deployWall.InstanceID);
-                        SingletonMono<GamingManager>.Instance.WallObjs.Add(UnitObj);
+                        GamingManager.Instance.WallObjs.Add(UnitObj);
                         DragImgParent.AddUnit(UnitObj.GetComponent<UnitBase>());
                     }
                 }
                 else
                 {
                     Destroy(UnitObj);
-                    SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(2, Camera.main.transform.position);
+                    AudioManager.Instance.PlaySoundAtPoint(2, Camera.main.transform.position);
                     mTargetGrid = null;
                     UIManager.Instance.ShowMessage("人口已经达到上限。\n需要扩展人口上限。");
                 }
@@ -239,10 +239,10 @@ public class DeployItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         }
         else
         {
-            SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(2, Camera.main.transform.position);
+            AudioManager.Instance.PlaySoundAtPoint(2, Camera.main.transform.position);
             Destroy(UnitObj);
             mTargetGrid = null;
-            if(SingletonMono<GamingManager>.Instance.PlayerGold < Price)
+            if(GamingManager.Instance.PlayerGold < Price)
             {
                 UIManager.Instance.ShowMessage("金钱不足,无法创建单位!");
             }

@@ -183,7 +183,7 @@ public class DeployPanel: MonoEnhanced
                 }
                 else
                 {
-                    soldier.transform.position = BasicExtend.GetPostion(soldier.CurrentGrid);
+                    soldier.transform.position = soldier.CurrentGrid.GetPostion();
                 }
                 IsChoice = false;
                 soldier = null;

@@ -38,7 +38,7 @@ public class EnemySoldier : SoldierBase
         {
             if(Vector3.Distance(transform.position,mTarget.position)<=AttackDistance)
             {
-                SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(6,mTarget.position);
+                AudioManager.Instance.PlaySoundAtPoint(6,mTarget.position);
                 if (mTarget.CompareTag("Soldier"))
                 {
                     mTarget.GetComponent<SoldierBase>().OnTakeDamage(gameObject, Attack);
@@ -59,7 +59,7 @@ public class EnemySoldier : SoldierBase
             {
                 if (UnitID!=4016)
                 {
-                    SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(10,ThrowPos.position);
+                    AudioManager.Instance.PlaySoundAtPoint(10,ThrowPos.position);
                 }
                 GameObject g = Utils.CreateGameObject(ThrowObjPrefab,ThrowPos.position); 
                 g.SetEulerAngle(transform.localEulerAngles);
@@ -106,8 +106,8 @@ public class EnemySoldier : SoldierBase
     {
         base.OnDeath();
         uStatus = UnitStatus.Death;
-        SingletonMono<BattleSystem>.Instance.RemoveEnemy(this);
-        SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(13,transform.position);
+        BattleSystem.Instance.RemoveEnemy(this);
+        AudioManager.Instance.PlaySoundAtPoint(13,transform.position);
         mNavAgent.isStopped = true;
         mNavAgent.ResetPath();
         mAnim.ResetTrigger("Attack");
@@ -233,11 +233,11 @@ public class EnemySoldier : SoldierBase
                     OnTakeTarget(PreTargets[0].gameObject);
                 }else
                 {
-                    float dist = Vector3.Distance(transform.position, BasicExtend.GetPosition(PreTargets[0].gameObject));
+                    float dist = Vector3.Distance(transform.position, PreTargets[0].gameObject.GetPosition());
                     UnitBase optimal = PreTargets[0];
                     for (int i=1;i<PreTargets.Count;i++)
                     {
-                        float newDist = Vector3.Distance(transform.position, BasicExtend.GetPosition(PreTargets[i].gameObject));
+                        float newDist = Vector3.Distance(transform.position, PreTargets[i].gameObject.GetPosition());
                         if(dist>newDist)
                         {
                             dist = newDist;
@@ -318,11 +318,11 @@ public class EnemySoldier : SoldierBase
             RemoveInvaildTarget();
             if (PreTargets.Count > 0)
             {
-                   float dist = Vector3.Distance(transform.position, BasicExtend.GetPosition(PreTargets[0].gameObject));
+                   float dist = Vector3.Distance(transform.position, PreTargets[0].gameObject.GetPosition());
                     UnitBase optimal = PreTargets[0];
                     for (int i=1;i<PreTargets.Count;i++)
                     {
-                        float newDist = Vector3.Distance(transform.position, BasicExtend.GetPosition(PreTargets[i].gameObject));
+                        float newDist = Vector3.Distance(transform.position, PreTargets[i].gameObject.GetPosition());
                         if(dist>newDist)
                         {
                             dist = newDist;

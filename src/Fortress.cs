@@ -20,8 +20,8 @@ public class Fortress : BuildingBase
     {
         base.OnTakeDamage(source,damage);
         if (uStatus == UnitStatus.Death) return;
-        SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(7, transform.position);
-        damage -= SingletonMono<GamingManager>.Instance.AdditionBuildingDM;
+        AudioManager.Instance.PlaySoundAtPoint(7, transform.position);
+        damage -= GamingManager.Instance.AdditionBuildingDM;
         if (damage <= 0) damage = 1;
         if (HP - damage <= MaxHP * 0.5f)
         {
@@ -49,15 +49,15 @@ public class Fortress : BuildingBase
         {
             mData.GridIDs[i] = Grids[i].GridIndex;
         }
-        SingletonMono<GamingManager>.Instance.AddMapUnit(mData);
-        SingletonMono<BattleSystem>.Instance.AddBuilding(this);
+        GamingManager.Instance.AddMapUnit(mData);
+        BattleSystem.Instance.AddBuilding(this);
     }
 
     public override void UpgradeInfo()
     {
         base.UpgradeInfo();
         mData.UnitHP = HP;
-        SingletonMono<GamingManager>.Instance.UpdateMapUnitInfo(mData);
+        GamingManager.Instance.UpdateMapUnitInfo(mData);
         if (HP >= (int)(MaxHP * 0.5f))
         {
             if(UnitID!=1001)
@@ -78,7 +78,7 @@ public class Fortress : BuildingBase
             f.SetUnitObj(gameObject);
             AssmbleGrids++;
         }
-        SingletonMono<BattleSystem>.Instance.AddBuilding(this);
+        BattleSystem.Instance.AddBuilding(this);
     }
 
     public void OnSellUnit()
@@ -100,12 +100,12 @@ public class Fortress : BuildingBase
             item.CleanUnit();
         }
         Destroy(gameObject, 0.1f);
-        SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(0, transform.position);
-        SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(14, transform.position);
-        SingletonMono<EffectManager>.Instance.CreateEffectAtPoint(1, transform.position);
+        AudioManager.Instance.PlaySoundAtPoint(0, transform.position);
+        AudioManager.Instance.PlaySoundAtPoint(14, transform.position);
+        EffectManager.Instance.CreateEffectAtPoint(1, transform.position);
         uStatus = UnitStatus.Death;
-        SingletonMono<BattleSystem>.Instance.RemoveBuilding(this);
-        SingletonMono<BattleSystem>.Instance.AddDeathUnit(this);
+        BattleSystem.Instance.RemoveBuilding(this);
+        BattleSystem.Instance.AddDeathUnit(this);
         if(IsDeployUnit)
         {
             for (int i = 0; i < TopUnits.Count; i++)

@@ -64,7 +64,7 @@ public class MeleeSoldier : SoldierBase
     }
     private void Update()
     {
-        if (!SingletonMono<BattleSystem>.Instance.IsBattling)
+        if (!BattleSystem.Instance.IsBattling)
             return;
 
         if (uStatus == UnitStatus.Death)
@@ -266,12 +266,12 @@ public class MeleeSoldier : SoldierBase
             }
             if (AttackType == AttackType.Melee)
             {
-                SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(6, mTarget.position);
+                AudioManager.Instance.PlaySoundAtPoint(6, mTarget.position);
                 t_s.OnTakeDamage(gameObject, Attack);
             }
             else
             {
-                SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(10, ThrowPos.position);
+                AudioManager.Instance.PlaySoundAtPoint(10, ThrowPos.position);
                 // The projectile starts at ThrowPos with the unit's rotation, is then turned
                 // toward the target, and carries the damage value to apply on arrival.
                 GameObject t_new = Utils.CreateGameObject(ThrowObject, ThrowPos.position);
@@ -314,9 +314,9 @@ public class MeleeSoldier : SoldierBase
         mData.PosZ = transform.position.z;
         mData.GridIDs = new int[1];
         mData.GridIDs[0] = CurrentGrid.GridIndex;
-        SingletonMono<GamingManager>.Instance.AddMapUnit(mData);
+        GamingManager.Instance.AddMapUnit(mData);
         OrigionPos = transform.position;
-        SingletonMono<BattleSystem>.Instance.AddSoldier(this);
+        BattleSystem.Instance.AddSoldier(this);
         // The sell price comes from row UnitID − 3001, column 1 of ConstData.SoldierPrice. UnitID
         // 3005, for example, reads row 4, so UnitID must be at least 3001 and within the table.
         SellPrice = ConstData.SoldierPrice[UnitID - 3001, 1];
@@ -340,10 +340,10 @@ public class MeleeSoldier : SoldierBase
         wData.PosX = transform.position.x;
         wData.PosZ = transform.position.z;
         wData.PosY = transform.position.y;
-        SingletonMono<GamingManager>.Instance.AddWallUnit(wData);
+        GamingManager.Instance.AddWallUnit(wData);
         // A detection radius of 16 widens the trigger sphere for units on a wall.
         mCollider.radius = 16;
-        SingletonMono<BattleSystem>.Instance.AddSoldier(this);
+        BattleSystem.Instance.AddSoldier(this);
         // The range is multiplied rather than set, so each call compounds it: a range of 2 becomes
         // 3.2. Call it only once per unit; the wall load does the same.
         AttackDistance = AttackDistance * 1.6f;
@@ -367,7 +367,7 @@ public class MeleeSoldier : SoldierBase
         CurrentGrid.SetUnitObj(gameObject);
         SellPrice = ConstData.SoldierPrice[UnitID - 3001, 1];
         OrigionPos = transform.position;
-        SingletonMono<BattleSystem>.Instance.AddSoldier(this);
+        BattleSystem.Instance.AddSoldier(this);
         mNavAgent = GetComponent<UnityEngine.AI.NavMeshAgent>();
         mCollider = GetComponent<SphereCollider>();
         if (AttackType == AttackType.Remote)
@@ -387,12 +387,12 @@ public class MeleeSoldier : SoldierBase
         InstanceID = wData.InstanceID;
         SellPrice = ConstData.SoldierPrice[UnitID - 3001, 1];
         OrigionPos = transform.position;
-        SingletonMono<BattleSystem>.Instance.AddSoldier(this);
+        BattleSystem.Instance.AddSoldier(this);
         mNavAgent = GetComponent<UnityEngine.AI.NavMeshAgent>();
         mCollider = GetComponent<SphereCollider>();
         mCollider.radius = 16;
         AttackDistance = AttackDistance * 1.6f;
-        SingletonMono<BattleSystem>.Instance.GetBuildingByID(wData.WallID, wData.WallInstanceID).transform.GetComponent<Fortress>().SetDeployUnit(gameObject);
+        BattleSystem.Instance.GetBuildingByID(wData.WallID, wData.WallInstanceID).transform.GetComponent<Fortress>().SetDeployUnit(gameObject);
         if (AttackType == AttackType.Remote)
         {
             AttackRangeObj?.Hide();
@@ -412,7 +412,7 @@ public class MeleeSoldier : SoldierBase
         wData.PosY = pos.y;
         wData.PosZ = pos.z;
         transform.position = pos;
-        SingletonMono<GamingManager>.Instance.UpdateWallUnitInfo(wData);
+        GamingManager.Instance.UpdateWallUnitInfo(wData);
     }
 
 
@@ -424,10 +424,10 @@ public class MeleeSoldier : SoldierBase
     /// </summary>
     public void OnSellUnit(bool sellByFortress = false)
     {
-        SingletonMono<GamingManager>.Instance.RemoveWallUnit(InstanceID, UnitID);
+        GamingManager.Instance.RemoveWallUnit(InstanceID, UnitID);
         if (!sellByFortress)
         {
-            SingletonMono<BattleSystem>.Instance.GetBuildingByID(wData.WallID, wData.WallInstanceID).transform.GetComponent<Fortress>().RemoveWallUnit(this.gameObject);
+            BattleSystem.Instance.GetBuildingByID(wData.WallID, wData.WallInstanceID).transform.GetComponent<Fortress>().RemoveWallUnit(this.gameObject);
         }
 
     }
@@ -443,7 +443,7 @@ public class MeleeSoldier : SoldierBase
         mData.PosX = transform.position.x;
         mData.PosZ = transform.position.z;
         mData.GridIDs[0] = CurrentGrid.GridIndex;
-        SingletonMono<GamingManager>.Instance.UpdateMapUnitInfo(mData);
+        GamingManager.Instance.UpdateMapUnitInfo(mData);
         OrigionPos = transform.position;
     }
 
@@ -473,26 +473,26 @@ public class MeleeSoldier : SoldierBase
             if (UnitID == 3017)
             {
                 mData = ConstData.GetNewSoldier(UnitID - 1);
-                data = SingletonMono<GamingManager>.Instance.GetUpateInfo(UnitID - 1);
+                data = GamingManager.Instance.GetUpateInfo(UnitID - 1);
             }
             else
             {
                 mData = ConstData.GetNewSoldier(UnitID);
-                data = SingletonMono<GamingManager>.Instance.GetUpateInfo(UnitID);
+                data = GamingManager.Instance.GetUpateInfo(UnitID);
             }
             HP = MaxHP = mData.LevelDatas[data.Level - 1].HP + (UnitID == 3017 ? (300 + 25 * data.Level) : 0);
             Attack = mData.LevelDatas[data.Level - 1].Attack + (UnitID == 3017 ? (20 + 4 * data.Level) : 0);
             if (AttackType == AttackType.Remote)
             {
-                Attack += SingletonMono<GamingManager>.Instance.AdditionRemoteAttack;
+                Attack += GamingManager.Instance.AdditionRemoteAttack;
             }
             else
             {
-                Attack += SingletonMono<GamingManager>.Instance.AdditionAttack;
+                Attack += GamingManager.Instance.AdditionAttack;
             }
         }
         // Movement speed is recalculated even for IDs of 3000 or below.
-        mNavAgent.speed = MoveSpeed + SingletonMono<GamingManager>.Instance.AdditionSpeed;
+        mNavAgent.speed = MoveSpeed + GamingManager.Instance.AdditionSpeed;
 
     }
 
@@ -558,7 +558,7 @@ public class MeleeSoldier : SoldierBase
         // Incoming damage is reduced by a global amount: 30 damage with AdditionDamageMinus 5
         // removes 25 HP, and a hit no larger than the reduction still removes 1. HP is clamped at 0
         // before OnDeath runs.
-        HP -= Mathf.Max(1, damage - SingletonMono<GamingManager>.Instance.AdditionDamageMinus);
+        HP -= Mathf.Max(1, damage - GamingManager.Instance.AdditionDamageMinus);
         if (HP <= 0)
         {
             HP = 0;
@@ -584,13 +584,13 @@ public class MeleeSoldier : SoldierBase
         mNavAgent.isStopped = true;
         mNavAgent.ResetPath();
 
-        SingletonMono<BattleSystem>.Instance.AddDeathUnit(this);
-        SingletonMono<BattleSystem>.Instance.RemoveSoldier(this);
+        BattleSystem.Instance.AddDeathUnit(this);
+        BattleSystem.Instance.RemoveSoldier(this);
 
-        SingletonMono<GamingManager>.Instance.OnAddPopulation(-1);
-        SingletonMono<GamingManager>.Instance.MapUnits.Remove(gameObject);
+        GamingManager.Instance.OnAddPopulation(-1);
+        GamingManager.Instance.MapUnits.Remove(gameObject);
 
-        SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(13, transform.position);
+        AudioManager.Instance.PlaySoundAtPoint(13, transform.position);
         Destroy(gameObject, 2.5f);
     }
 
@@ -605,14 +605,14 @@ public class MeleeSoldier : SoldierBase
         mAnim.SetBool("Run", false);
         mAnim.SetBool("Death", true);
 
-        SingletonMono<GamingManager>.Instance.OnAddPopulation(-1);
-        SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(13, transform.position);
+        GamingManager.Instance.OnAddPopulation(-1);
+        AudioManager.Instance.PlaySoundAtPoint(13, transform.position);
 
-        SingletonMono<BattleSystem>.Instance.AddDeathUnit(this);
-        SingletonMono<BattleSystem>.Instance.RemoveSoldier(this);
+        BattleSystem.Instance.AddDeathUnit(this);
+        BattleSystem.Instance.RemoveSoldier(this);
 
 
-        SingletonMono<GamingManager>.Instance.WallObjs.Remove(gameObject);
+        GamingManager.Instance.WallObjs.Remove(gameObject);
         Destroy(gameObject);
     }
 

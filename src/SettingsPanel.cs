@@ -35,7 +35,7 @@ public class SettingsPanel : MonoEnhanced
         HighPerformanceToggle.isOn = PlayerPrefs.GetInt("HIGH_PERFORMANCE", 1) == 1 ? true : false;
         MusicToggle.isOn = MusicEnable;
         SoundToggle.isOn = SoundEnable;
-        SingletonMono<AudioManager>.Instance.SetBGMVolume();
+        AudioManager.Instance.SetBGMVolume();
 
         MusicToggle.SetClickEvent(OnClickMusic);
         SoundToggle.SetClickEvent(OnClickSound);
@@ -65,12 +65,12 @@ public class SettingsPanel : MonoEnhanced
     {
         PlayerPrefs.SetInt("MUSIC_TOGGLE", value ? 1 : 0);
         MusicEnable = value;
-        SingletonMono<AudioManager>.Instance.SetBGMVolume();
+        AudioManager.Instance.SetBGMVolume();
     }
 
     private void OnClickClose()
     {
-        SingletonMono<ADManager>.Instance.CloseBanner();
+        ADManager.Instance.CloseBanner();
         Disable();
     }
 

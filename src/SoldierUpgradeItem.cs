@@ -30,7 +30,7 @@ public class SoldierUpgradeItem : MonoBehaviour
     {
         SoldierName.text = ConstData.SoldierNames[UpgradeSoldierID - 3001];
         SoldierDes.text = ConstData.SoldierDescriptions[UpgradeSoldierID - 3001];
-        updateInfo = SingletonMono<GamingManager>.Instance.GetUpateInfo(UpgradeSoldierID);
+        updateInfo = GamingManager.Instance.GetUpateInfo(UpgradeSoldierID);
         LockStateImg = UpgradeButton.GetComponent<Image>();
         UpgradeButton.SetClickEvent(OnClickUpgrade);
         if (updateInfo == null)
@@ -58,7 +58,7 @@ public class SoldierUpgradeItem : MonoBehaviour
         {
             sData = ConstData.GetNewSoldier(UpgradeSoldierID);
         }
-        updateInfo = SingletonMono<GamingManager>.Instance.GetUpateInfo(UpgradeSoldierID);
+        updateInfo = GamingManager.Instance.GetUpateInfo(UpgradeSoldierID);
         if (UpgradeSoldierID <= 3016)
         {
             SoldierHP.text = sData.LevelDatas[updateInfo.Level - 1].HP.ToString();
@@ -71,13 +71,13 @@ public class SoldierUpgradeItem : MonoBehaviour
             SoldierAttack.text = "-";
             Price = ConstData.ArthurKnightPrice[updateInfo.Level - 1];
             UpgradePrice.text = Price.ToString();
-            if(SingletonMono<GamingManager>.Instance.CheckUnlockUnit(UpgradeSoldierID) || Price == -1)
+            if(GamingManager.Instance.CheckUnlockUnit(UpgradeSoldierID) || Price == -1)
             {
                 UpgradePrice.gameObject.Hide();
                 UpgradeButton.Hide();
             }
         }
-        if (!SingletonMono<GamingManager>.Instance.CheckUnlockUnit(UpgradeSoldierID))
+        if (!GamingManager.Instance.CheckUnlockUnit(UpgradeSoldierID))
         {
             LockStateImg.sprite = Resources.Load<Sprite>("Images/UI/UnlockBTN");
             Price = ConstData.SoldierUnlockCondition[UpgradeSoldierID - 3001, 1];
@@ -90,7 +90,7 @@ public class SoldierUpgradeItem : MonoBehaviour
             {
                 SoldierDes.text = ConstData.SoldierDescriptions[UpgradeSoldierID - 3001];
             }
-            if(SingletonMono<GamingManager>.Instance.PlayerGold < Price)
+            if(GamingManager.Instance.PlayerGold < Price)
             {
                 UpgradeButton.Hide();
             }
@@ -121,52 +121,52 @@ public class SoldierUpgradeItem : MonoBehaviour
     /// </summary>
     private void OnClickUpgrade()
     {
-        if (SingletonMono<GamingManager>.Instance.CheckUnlockUnit(UpgradeSoldierID))
+        if (GamingManager.Instance.CheckUnlockUnit(UpgradeSoldierID))
         {
             if (updateInfo == null)
             {
                 return;
             }
-            if (SingletonMono<GamingManager>.Instance.PlayerGold < Price)
+            if (GamingManager.Instance.PlayerGold < Price)
             {
                 UIManager.Instance.ShowMessage("金币不足!");
                 return;
             }
-            SingletonMono<AudioManager>.Instance.PlaySound(SoundIndex.Succed);
-            updateInfo = SingletonMono<GamingManager>.Instance.OnUpdateInfo(UpgradeSoldierID);
-            SingletonMono<GamingManager>.Instance.AddGold(-Price);
+            AudioManager.Instance.PlaySound(SoundIndex.Succed);
+            updateInfo = GamingManager.Instance.OnUpdateInfo(UpgradeSoldierID);
+            GamingManager.Instance.AddGold(-Price);
             UIManager.Instance.ShowMessage("升级成功!");
             RefreshInfo();
         }
         else
         {
-            if (SingletonMono<GamingManager>.Instance.PlayerGold < Price)
+            if (GamingManager.Instance.PlayerGold < Price)
             {
                 UIManager.Instance.ShowMessage("金币不足!");
                 return;
             }
-            SingletonMono<GamingManager>.Instance.AddUnlockUnit(UpgradeSoldierID);
-            SingletonMono<GamingManager>.Instance.AddGold(-Price);
+            GamingManager.Instance.AddUnlockUnit(UpgradeSoldierID);
+            GamingManager.Instance.AddGold(-Price);
             UIManager.Instance.ShowMessage("成功解锁:" + SoldierName.text);
             RefreshInfo();
             if(UpgradeSoldierID == 3017)
             {
-                MeleeSoldier ToDestroy = SingletonMono<GamingManager>.Instance.MainArthur.GetComponent<MeleeSoldier>();
+                MeleeSoldier ToDestroy = GamingManager.Instance.MainArthur.GetComponent<MeleeSoldier>();
                 FieldGrid CurrentGrid = ToDestroy.CurrentGrid;
                 CurrentGrid.CleanUnit();
                 MeleeSoldier soldier = Utils.CreateGameObject(Resources.Load<GameObject>("Prefabs/Units/Soldiers/3017"), CurrentGrid.GetPostion()).GetComponent<MeleeSoldier>();
                 soldier.InstanceID = ToDestroy.InstanceID;
-                SingletonMono<BattleSystem>.Instance.RemoveSoldier(ToDestroy);
-                SingletonMono<GamingManager>.Instance.MapUnits.Remove(ToDestroy.gameObject);
-                SingletonMono<GamingManager>.Instance.RemoveUnit(ToDestroy.GetMapData());
+                BattleSystem.Instance.RemoveSoldier(ToDestroy);
+                GamingManager.Instance.MapUnits.Remove(ToDestroy.gameObject);
+                GamingManager.Instance.RemoveUnit(ToDestroy.GetMapData());
                 Destroy(ToDestroy.gameObject);
                 soldier.SetGrid(CurrentGrid);
                 CurrentGrid.SetUnitObj(soldier.gameObject);
                 soldier.OnDeploy();
-                SingletonMono<GamingManager>.Instance.MainArthur = soldier.gameObject;
-                SingletonMono<GamingManager>.Instance.MapUnits.Add(SingletonMono<GamingManager>.Instance.MainArthur);
+                GamingManager.Instance.MainArthur = soldier.gameObject;
+                GamingManager.Instance.MapUnits.Add(GamingManager.Instance.MainArthur);
             }
-            SingletonMono<GamingManager>.Instance.SaveGame();
+            GamingManager.Instance.SaveGame();
         }
     }
 

@@ -53,8 +53,8 @@ public class ThrowStone : MonoBehaviour
                 // A frame after landing, the effect and sound play, and each unit in Targets at that
                 // moment takes damage.
                 IsThrowing = false;
-                SingletonMono<EffectManager>.Instance.CreateEffectAtPoint(0, transform.position);
-                SingletonMono<AudioManager>.Instance.PlaySoundAtPoint(15, transform.position);
+                EffectManager.Instance.CreateEffectAtPoint(0, transform.position);
+                AudioManager.Instance.PlaySoundAtPoint(15, transform.position);
                 foreach (UnitBase u in Targets)
                 {
                     // Units tagged Soldier are damaged through MeleeSoldier. Every other tag in

@@ -22,11 +22,11 @@ public class UIManager : MonoEnhanced
         if (Instance == null)
         {
             Instance = this;
-            SingletonMono<CoroutineAssisant>.Instance.Init();
-            SingletonMono<EffectManager>.Instance.Init();
-            SingletonMono<AudioManager>.Instance.Init();
-            SingletonMono<GamingManager>.Instance.Init();
-            SingletonMono<BattleSystem>.Instance.Init();
+            CoroutineAssisant.Instance.Init();
+            EffectManager.Instance.Init();
+            AudioManager.Instance.Init();
+            GamingManager.Instance.Init();
+            BattleSystem.Instance.Init();
             MessagePanel.Init();
         }
     }
@@ -43,9 +43,9 @@ public class UIManager : MonoEnhanced
         this.GamingMenu.Init();
 
         ShowUI(0);
-        SingletonMono<GamingManager>.Instance.LoadGame();
+        GamingManager.Instance.LoadGame();
         TipsPanel.Instance.FirstGuid();
-        SingletonMono<ADManager>.Instance.Init();
+        ADManager.Instance.Init();
     }
 
     public void ShowUI(int index)

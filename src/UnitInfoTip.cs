@@ -45,7 +45,7 @@ public class UnitInfoTip : MonoBehaviour , IPointerDownHandler , IPointerUpHandl
         if(UnitID > 1000 && UnitID < 2000)
         {
             Name = ConstData.FortressNames[UnitID - 1001];
-            Attack = (ConstData.FortressAttrs[UnitID - 1001, 1] + SingletonMono<GamingManager>.Instance.AdditionAttack).ToString();
+            Attack = (ConstData.FortressAttrs[UnitID - 1001, 1] + GamingManager.Instance.AdditionAttack).ToString();
             HP = ConstData.FortressAttrs[UnitID - 1001, 0].ToString();
             Des = ConstData.FortressDes[UnitID - 1001];
         }
@@ -60,7 +60,7 @@ public class UnitInfoTip : MonoBehaviour , IPointerDownHandler , IPointerUpHandl
 
         if(UnitID > 3000)
         {
-            UnitUpdateInfo info = SingletonMono<GamingManager>.Instance.GetUpateInfo(UnitID);
+            UnitUpdateInfo info = GamingManager.Instance.GetUpateInfo(UnitID);
             if(info == null)
             {
                 return;
