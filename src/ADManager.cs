@@ -28,19 +28,16 @@ public class ADManager : SingletonMono<ADManager>
         mRewardAd = new RewardVideoAd(VideoAdID);
         mIntersitialAd = new UnifiedInterstitialAd(InterstitialAdID);
 
-        InterstitialADListener mIAL = new InterstitialADListener();
-        mIntersitialAd.SetListener(mIAL);
+        mIntersitialAd.SetListener(new InterstitialADListener());
         mIntersitialAd.LoadAd();
 
-        RewardVideoADListener mAL = new RewardVideoADListener();
-        mRewardAd.SetListener(mAL);
+        mRewardAd.SetListener(new RewardVideoADListener());
         mRewardAd.LoadAd();
     }
 
     public void ReloadRewardAd()
     {
-        RewardVideoADListener mAL = new RewardVideoADListener();
-        mRewardAd.SetListener(mAL);
+        mRewardAd.SetListener(new RewardVideoADListener());
         mRewardAd.LoadAd();
     }
 
@@ -57,34 +54,33 @@ public class ADManager : SingletonMono<ADManager>
     public void ReloadInterstitialAD()
     {
         IntersitialADLoaded = false;
-        InterstitialADListener mIAL = new InterstitialADListener();
-        mIAL.SetCloseCallback(ReloadInterstitialAD);
-        mIntersitialAd.SetListener(mIAL);
+        InterstitialADListener listener = new InterstitialADListener();
+        listener.SetCloseCallback(ReloadInterstitialAD);
+        mIntersitialAd.SetListener(listener);
         mIntersitialAd.LoadAd();
     }
 
     public void CallInterstitialAD()
     {
-        InterstitialADListener mIAL = new InterstitialADListener();
-        mIAL.SetCloseCallback(ReloadInterstitialAD);
-        mIntersitialAd.SetListener(mIAL);
+        InterstitialADListener listener = new InterstitialADListener();
+        listener.SetCloseCallback(ReloadInterstitialAD);
+        mIntersitialAd.SetListener(listener);
         mIntersitialAd.Show();
     }
 
     public void CallRewardAD(Action callback)
     {
-        RewardVideoADListener mAL = new RewardVideoADListener();
-        mAL.SetRewardCallback(callback);
-        mAL.SetCloseCallback(ReloadRewardAD);
-        mRewardAd.SetListener(mAL);
+        RewardVideoADListener listener = new RewardVideoADListener();
+        listener.SetRewardCallback(callback);
+        listener.SetCloseCallback(ReloadRewardAD);
+        mRewardAd.SetListener(listener);
         mRewardAd.ShowAD();
     }
 
     void ReloadRewardAD()
     {
         RewardADLoaded = false;
-        RewardVideoADListener mAL = new RewardVideoADListener();
-        mRewardAd.SetListener(mAL);
+        mRewardAd.SetListener(new RewardVideoADListener());
         mRewardAd.LoadAd();
     }
 

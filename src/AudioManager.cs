@@ -19,13 +19,8 @@ public class AudioManager : SingletonMono<AudioManager>
 		mBGMSource.clip = null;
 		mBGMSource.loop = false;
 		
-		AudioClip[] mSound = Resources.LoadAll<AudioClip>("Sounds");
-        AudioClip[] mBGM = Resources.LoadAll<AudioClip>("BackgroundMusic");
-
-        SoundList.AddRange(mSound);
-        BGMList.AddRange(mBGM);
-
-        mSound = null;
+		SoundList.AddRange(Resources.LoadAll<AudioClip>("Sounds"));
+        BGMList.AddRange(Resources.LoadAll<AudioClip>("BackgroundMusic"));
 
         this.transform.parent = Camera.main.transform;
         cameraSource = Camera.main.GetComponent<AudioSource>();

@@ -88,9 +88,9 @@ public static class BasicExtend
         mObject.transform.localRotation = rota;
     }
 
-    public static void PlayAtPoint(this AudioClip source, Vector3 pos)
+    public static void PlayAtPoint(this AudioClip clip, Vector3 pos)
     {
-        AudioSource.PlayClipAtPoint(source, pos);
+        AudioSource.PlayClipAtPoint(clip, pos);
     }
 
 

@@ -90,19 +90,19 @@ public class BattleSystem : SingletonMono<BattleSystem>
         LevelInfo info = GamingManager.Instance.LevelInfos[GamingManager.Instance.GameLevel - 1];
         for (int i = 0; i < info.Count; i++)
         {
-            GameObject go = Resources.Load<GameObject>("Prefabs/Units/Enemies/" + info.EnemyInfos[i].EnemyID);
+            GameObject enemyPrefab = Resources.Load<GameObject>("Prefabs/Units/Enemies/" + info.EnemyInfos[i].EnemyID);
             for (int j = 0; j < EnemyPoints.Length; j++)
             {
                 for (int k = 0; k < info.EnemyInfos[i].Count; k++)
                 {
-                    GameObject temp = Utils.CreateGameObject(go, EnemyPoints[j].position);
-                    EnemySoldier es = temp.GetComponent<EnemySoldier>();
+                    GameObject enemyObj = Utils.CreateGameObject(enemyPrefab, EnemyPoints[j].position);
+                    EnemySoldier es = enemyObj.GetComponent<EnemySoldier>();
                     Enemys.Add(es);
-                    Vector3 t = EnemyPoints[j].position + EnemyPoints[j].right * 0.35f * k;
-                    t.z -= i * 0.75f;
-                    t.x -= i * 0.75f;
-                    temp.SetEulerAngle(OriginAngle);
-                    es.SetInitPos(t);
+                    Vector3 spawnPos = EnemyPoints[j].position + EnemyPoints[j].right * 0.35f * k;
+                    spawnPos.z -= i * 0.75f;
+                    spawnPos.x -= i * 0.75f;
+                    enemyObj.SetEulerAngle(OriginAngle);
+                    es.SetInitPos(spawnPos);
                     es.SetAttackPoint(AttackPoints[j]);
                     es.LoadUnitInfo(info.EnemyLevel);
                 }

@@ -21,7 +21,7 @@ public class CameraController : MonoBehaviour
     private Touch t1, t2;
     private Vector2 currentPos;
     private Vector2 lastPos;
-    private Vector3 tmpPos;
+    private Vector3 targetPos;
     private Vector3 OriginPos;
 
     private bool CameraMove;
@@ -40,7 +40,7 @@ public class CameraController : MonoBehaviour
         MaxX = 12;
         MinX = -8;
 
-        tmpPos = transform.position;
+        targetPos = transform.position;
         MoveSpeed = 7.5f;
     }
 
@@ -78,7 +78,7 @@ public class CameraController : MonoBehaviour
             {
                 CameraMove = true;
                 lastPos = Input.mousePosition;
-                tmpPos = transform.position;
+                targetPos = transform.position;
             }
         }
 
@@ -94,18 +94,18 @@ public class CameraController : MonoBehaviour
             if (currentPos != lastPos)
             {
                 if (currentPos.x - lastPos.x > 3)
-                    tmpPos.x -= 20 * Time.unscaledDeltaTime;
+                    targetPos.x -= 20 * Time.unscaledDeltaTime;
                 else if (currentPos.x - lastPos.x < -3)
-                    tmpPos.x += 20 * Time.unscaledDeltaTime;
+                    targetPos.x += 20 * Time.unscaledDeltaTime;
 
                 if (currentPos.y - lastPos.y > 3)
-                    tmpPos.z -= 20 * Time.unscaledDeltaTime;
+                    targetPos.z -= 20 * Time.unscaledDeltaTime;
                 else if (currentPos.y - lastPos.y < -3)
-                    tmpPos.z += 20 * Time.unscaledDeltaTime;
+                    targetPos.z += 20 * Time.unscaledDeltaTime;
 
-                tmpPos.x = Mathf.Clamp(tmpPos.x, MinX, MaxX);
-                tmpPos.z = Mathf.Clamp(tmpPos.z, MinZ, MaxZ);
-                tmpPos.y = 7.5f;
+                targetPos.x = Mathf.Clamp(targetPos.x, MinX, MaxX);
+                targetPos.z = Mathf.Clamp(targetPos.z, MinZ, MaxZ);
+                targetPos.y = 7.5f;
                 lastPos = currentPos;
             }
         }
@@ -113,9 +113,9 @@ public class CameraController : MonoBehaviour
 
     private void LateUpdate()
     {
-        if (Vector3.Distance(transform.position, tmpPos) > 0.005f)
+        if (Vector3.Distance(transform.position, targetPos) > 0.005f)
         {
-            transform.position = Vector3.Lerp(transform.position, tmpPos, MoveSpeed * Time.unscaledDeltaTime);
+            transform.position = Vector3.Lerp(transform.position, targetPos, MoveSpeed * Time.unscaledDeltaTime);
         }
     }
 

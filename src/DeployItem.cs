@@ -27,7 +27,6 @@ public class DeployItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     private Vector3 PosOffsetGrid2 = new Vector3(-0.32f, 0, 0.32f);
     private Vector3 PosOffsetGrid3 = new Vector3(-0.67f, 0, 0.67f);
     private Vector3 PosOffsetGrid4 = new Vector3(-0.05f, 0, -0.795f);
-    bool check;
 
     public void SetUnitID(int id,DeployPanel dragParent)
     {
@@ -79,8 +78,7 @@ public class DeployItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         GamingManager.Instance.SetCameraMove(false);
         if (IsNotOnUI())
         {
-            check = Physics.Raycast(screenRay, out hitInfo);
-            if (check)
+            if (Physics.Raycast(screenRay, out hitInfo))
             {
                 mDragRect.gameObject.Hide();
                 UnitObj.Show();
@@ -131,14 +129,14 @@ public class DeployItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
                 {
                     if(UnitObj.CompareTag("Soldier") && (uBase.UnitID == 3010 || uBase.UnitID == 3011 || uBase.UnitID == 3012))
                     {
-                        Fortress mFortress = hitInfo.collider.GetComponent<Fortress>();
+                        Fortress fortress = hitInfo.collider.GetComponent<Fortress>();
 
-                        if (mFortress.IsDeployUnit)
+                        if (fortress.IsDeployUnit)
                         {
-                            if (mFortress.IsCanDeploy())
+                            if (fortress.IsCanDeploy())
                             {
-                                UnitObj.SetPosition(mFortress.GetDeployPos().position);
-                                deployWall = mFortress;
+                                UnitObj.SetPosition(fortress.GetDeployPos().position);
+                                deployWall = fortress;
                                 IsDeployToWall = true;
                                 ReadyToDeploy = true;
                             }
@@ -174,9 +172,9 @@ public class DeployItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
             {
                 if (bBase.AssmbleGrids == bBase.RequrieGrids)
                 {
-                    foreach (FieldGrid grids in bBase.Grids)
+                    foreach (FieldGrid grid in bBase.Grids)
                     {
-                        grids.SetUnitObj(UnitObj);
+                        grid.SetUnitObj(UnitObj);
                     }
                     GamingManager.Instance.AddGold(-Price);
                     AudioManager.Instance.PlaySoundAtPoint(1, Camera.main.transform.position);

@@ -77,8 +77,8 @@ public class DeployPanel: MonoEnhanced
         {
             sortSoldier.Add(new SortSoldier(i, ConstData.SoldierPrice[i-3001,0]));
         }
-        sortSoldier.Sort((T1, T2) => {
-            return T1.Price > T2.Price ? 1 : -1;
+        sortSoldier.Sort((a, b) => {
+            return a.Price > b.Price ? 1 : -1;
         });
         foreach (var item in sortSoldier)
         {

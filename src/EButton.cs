@@ -26,7 +26,7 @@ public class EButton : Button
     /// <summary>
     /// 添加双击事件
     /// </summary>
-    public void AddClickEvnet(Action callback)
+    public void AddDoubleClickEvent(Action callback)
     {
         mDoubleClick += callback;
     }

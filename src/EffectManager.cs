@@ -10,8 +10,7 @@ public class EffectManager : SingletonMono<EffectManager> {
     {
         base.Init();
         EffectList = new List<GameObject>();
-        GameObject[] mEffect = Resources.LoadAll<GameObject>("Effects");
-        EffectList.AddRange(mEffect);
+        EffectList.AddRange(Resources.LoadAll<GameObject>("Effects"));
     }
 
     public GameObject CreateEffectAtPoint(int index, Vector3 pos)

@@ -61,10 +61,10 @@ public class EnemySoldier : SoldierBase
                 {
                     AudioManager.Instance.PlaySoundAtPoint(10,ThrowPos.position);
                 }
-                GameObject g = Utils.CreateGameObject(ThrowObjPrefab,ThrowPos.position); 
-                g.SetEulerAngle(transform.localEulerAngles);
-                g.transform.LookAt(mTarget);
-                g.GetComponent<CrossbowArrow>().SetTarget(gameObject, mTarget, Attack);
+                GameObject arrow = Utils.CreateGameObject(ThrowObjPrefab,ThrowPos.position); 
+                arrow.SetEulerAngle(transform.localEulerAngles);
+                arrow.transform.LookAt(mTarget);
+                arrow.GetComponent<CrossbowArrow>().SetTarget(gameObject, mTarget, Attack);
             }
 
         }
@@ -252,12 +252,10 @@ public class EnemySoldier : SoldierBase
             {
                 if(AttackPoint!=null)
                 {
-                    Vector3 p1,p2;
-                    p1 = AttackPoint.position;
-                    p2 = transform.position;
-                    p1.y = p2.y;
+                    Vector3 destination = AttackPoint.position;
+                    destination.y = transform.position.y;
                     mNavAgent.isStopped = false;
-                    mNavAgent.SetDestination(p1);
+                    mNavAgent.SetDestination(destination);
                     uStatus = UnitStatus.AttackToPoint;
                     mAnim.SetBool("Run", true);
                 }

@@ -5,21 +5,21 @@ public class FieldGrid : MonoBehaviour
     public int GridIndex;
     public GridStatus gStatus;
     public GameObject UnitObj;
-    SpriteRenderer mMat;
+    SpriteRenderer mRenderer;
 
     private void Awake()
     {
-        mMat = GetComponent<SpriteRenderer>();
+        mRenderer = GetComponent<SpriteRenderer>();
     }
     private void OnEnable()
     {
         if(gStatus ==GridStatus.Empty )
         {
-            mMat.color = ConstData.GRID_EMPTY_COLOR;
+            mRenderer.color = ConstData.GRID_EMPTY_COLOR;
         }
         else
         {
-            mMat.color = ConstData.GRID_FULL_COLOR;
+            mRenderer.color = ConstData.GRID_FULL_COLOR;
         }
     }
     public void SetUnitObj(GameObject obj)
@@ -28,13 +28,13 @@ public class FieldGrid : MonoBehaviour
             return;
         UnitObj = obj;
         gStatus = GridStatus.Full;
-        mMat.color = ConstData.GRID_FULL_COLOR;
+        mRenderer.color = ConstData.GRID_FULL_COLOR;
     }
     public void CleanUnit()
     {
         UnitObj = null;
         gStatus = GridStatus.Empty;
-        mMat.color = ConstData.GRID_EMPTY_COLOR;
+        mRenderer.color = ConstData.GRID_EMPTY_COLOR;
     }
     private void OnTriggerEnter(Collider other)
     {

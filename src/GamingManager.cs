@@ -115,82 +115,82 @@ public class GamingManager : SingletonMono<GamingManager> {
         AddGold(1500);//初始获得钱1500
     }
     private void LoadLevelInfo() {
-        string[] tmpStr = Resources.Load<TextAsset>("Data/LevelData").text.Split('\n');
+        string[] lines = Resources.Load<TextAsset>("Data/LevelData").text.Split('\n');
         Resources.UnloadUnusedAssets();
-        for (int i = 0; i < tmpStr.Length; i++) {
-            string[] strs = tmpStr[i].Split(',');
+        for (int i = 0; i < lines.Length; i++) {
+            string[] strs = lines[i].Split(',');
             LevelInfo info = new LevelInfo();
             info.Level = i;
             info.EnemyLevel = int.Parse(strs[0]);  //0
             info.Count = int.Parse(strs[1]);  //0
             info.EnemyInfos = new List<RoadEnemy>();
-            int tmpIndex = 2;
+            int column = 2;
             for (int j = 0; j < info.Count; j++) { //关卡配兵情况
                 RoadEnemy road = new RoadEnemy();
-                road.Count = int.Parse(strs[tmpIndex]);
-                tmpIndex++;
-                road.EnemyID = int.Parse(strs[tmpIndex]);
-                tmpIndex++;
+                road.Count = int.Parse(strs[column]);
+                column++;
+                road.EnemyID = int.Parse(strs[column]);
+                column++;
                 info.EnemyInfos.Add(road);
             }
             LevelInfos.Add(info); //加入关卡数据
         }
     }
     private void LoadNewSoliderInfo() {
-        string[] tmpStr = Resources.Load<TextAsset>("Data/NewSoldierData").text.Split('\n');
+        string[] lines = Resources.Load<TextAsset>("Data/NewSoldierData").text.Split('\n');
         Resources.UnloadUnusedAssets();
         ConstData.NewSoldierDatas = new List<SoldierData>();
-        int tmpID = 0;
-        int tmpIndex = -1;
-        SoldierData tmpData = null;
-        for (int i = 0; i < tmpStr.Length; i++) {
-            string[] strs = tmpStr[i].Split(',');
-            if (tmpID != int.Parse(strs[0])) {
-                tmpID = int.Parse(strs[0]);
-                tmpData = new SoldierData(tmpID);
-                ConstData.NewSoldierDatas.Add(tmpData);
-                tmpIndex++;
+        int currentID = 0;
+        int soldierIndex = -1;
+        SoldierData soldierData = null;
+        for (int i = 0; i < lines.Length; i++) {
+            string[] strs = lines[i].Split(',');
+            if (currentID != int.Parse(strs[0])) {
+                currentID = int.Parse(strs[0]);
+                soldierData = new SoldierData(currentID);
+                ConstData.NewSoldierDatas.Add(soldierData);
+                soldierIndex++;
                 SoldierLevelData data = default(SoldierLevelData);
                 data.HP = int.Parse(strs[2]);
                 data.Attack = int.Parse(strs[3]);
                 data.NextLevelCost = int.Parse(strs[4]);
-                ConstData.NewSoldierDatas[tmpIndex].LevelDatas.Add(data);
+                ConstData.NewSoldierDatas[soldierIndex].LevelDatas.Add(data);
             }
             else {
                 SoldierLevelData data = default(SoldierLevelData);
                 data.HP = int.Parse(strs[2]);
                 data.Attack = int.Parse(strs[3]);
                 data.NextLevelCost = int.Parse(strs[4]);
-                ConstData.NewSoldierDatas[tmpIndex].LevelDatas.Add(data);
+                ConstData.NewSoldierDatas[soldierIndex].LevelDatas.Add(data);
             }
         }
     }
     private void LoadSoldierInfo() {
-        string[] tmpStr = Resources.Load<TextAsset>("Data/SoldierData").text.Split('\n');
+        string[] lines = Resources.Load<TextAsset>("Data/SoldierData").text.Split('\n');
         Resources.UnloadUnusedAssets();
         ConstData.SoldierDatas = new List<SoldierData>();
-        int tmpID = 0;
-        int tmpIndex = -1;
-        SoldierData tmpData = null;
-        for (int i = 0; i < tmpStr.Length; i++) {
-            string[] strs = tmpStr[i].Split(',');
-            if (tmpID != int.Parse(strs[0])) {
-                tmpID = int.Parse(strs[0]);
-                tmpData = new SoldierData(tmpID);
-                ConstData.SoldierDatas.Add(tmpData);
-                tmpIndex++;
+        int currentID = 0;
+        int soldierIndex = -1;
+        SoldierData soldierData = null;
+        for (int i = 0; i < lines.Length; i++) {
+            string[] strs = lines[i].Split(',');
+            if (currentID != int.Parse(strs[0])) {
+                currentID = int.Parse(strs[0]);
+                soldierData = new SoldierData(currentID);
+                ConstData.SoldierDatas.Add(soldierData);
+                soldierIndex++;
                 SoldierLevelData data = default(SoldierLevelData);
                 data.HP = int.Parse(strs[2]);
                 data.Attack = int.Parse(strs[3]);
                 data.NextLevelCost = int.Parse(strs[4]);
-                ConstData.SoldierDatas[tmpIndex].LevelDatas.Add(data);
+                ConstData.SoldierDatas[soldierIndex].LevelDatas.Add(data);
             }
             else {
                 SoldierLevelData data = default(SoldierLevelData);
                 data.HP = int.Parse(strs[2]);
                 data.Attack = int.Parse(strs[3]);
                 data.NextLevelCost = int.Parse(strs[4]);
-                ConstData.SoldierDatas[tmpIndex].LevelDatas.Add(data);
+                ConstData.SoldierDatas[soldierIndex].LevelDatas.Add(data);
             }
         }
     }
@@ -206,7 +206,7 @@ public class GamingManager : SingletonMono<GamingManager> {
     /// 增加钻石
     /// </summary>
     /// <param name="pp"></param>
-    public void AddMaxPP(int pp) {
+    public void AddPP(int pp) {
         PlayerPP += pp;
         if (PlayerPP >= PlayerMaxPP) {
             PlayerPP = PlayerMaxPP;
@@ -387,17 +387,17 @@ public class GamingManager : SingletonMono<GamingManager> {
         UnlockUnits.Add(unitID);
         SaveGame();
     }
-    public void AddUnlockBuilding(int unit) {
-        if (UnlockBuildings.Contains(unit)) {
+    public void AddUnlockBuilding(int unitID) {
+        if (UnlockBuildings.Contains(unitID)) {
             return;
         }
-        UnlockBuildings.Add(unit);
+        UnlockBuildings.Add(unitID);
     }
-    public void AddUnlockFortress(int unit) {
-        if (UnlockFortress.Contains(unit)) {
+    public void AddUnlockFortress(int unitID) {
+        if (UnlockFortress.Contains(unitID)) {
             return;
         }
-        UnlockFortress.Add(unit);
+        UnlockFortress.Add(unitID);
     }
     /// <summary>
     /// 添加保存单位
@@ -446,9 +446,9 @@ public class GamingManager : SingletonMono<GamingManager> {
         }
         return false;
     }
-    public void RemoveWallUnit(int id, int uId) {
+    public void RemoveWallUnit(int instanceID, int unitID) {
         for (int i = 0; i < WallUnits.Count; i++) {
-            if (WallUnits[i].InstanceID == id && WallUnits[i].UnitID == uId) {
+            if (WallUnits[i].InstanceID == instanceID && WallUnits[i].UnitID == unitID) {
                 WallUnits.RemoveAt(i);
                 break;
             }
@@ -479,7 +479,7 @@ public class GamingManager : SingletonMono<GamingManager> {
         }
     }
 
-    private List<GameObject> tmpList = new List<GameObject>();
+    private List<GameObject> oldUnitObjs = new List<GameObject>();
     /// <summary>
     /// 保存游戏进度
     /// </summary>
@@ -568,10 +568,10 @@ public class GamingManager : SingletonMono<GamingManager> {
     /// 强制结束战斗  重新加载建筑
     /// </summary>
     public void LoadUnitsOnBattleForceEnd() {
-        tmpList.AddRange(MapUnits);
-        tmpList.AddRange(WallObjs);
+        oldUnitObjs.AddRange(MapUnits);
+        oldUnitObjs.AddRange(WallObjs);
         StartCoroutineDelay(0.02f, () => {
-            tmpList.DeleteAll();
+            oldUnitObjs.DeleteAll();
         });
         MapUnits.Clear();
         WallObjs.Clear();

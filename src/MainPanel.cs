@@ -322,11 +322,11 @@ public class MainPanel : MonoEnhanced
                                         * (((float)mBuilding.HP / (float)mBuilding.MaxHP)));//出售时按照当前血量的比例出售
 
                                     //如果底部已经有单位了，则需要加上对于单位的出售费用
-                                    Fortress m_tress = mBuilding.GetComponent<Fortress>();
+                                    Fortress fortress = mBuilding.GetComponent<Fortress>();
 
-                                    if (m_tress.IsDeployUnit && m_tress.TopUnits.Count > 0)
+                                    if (fortress.IsDeployUnit && fortress.TopUnits.Count > 0)
                                     {
-                                        foreach (GameObject unit in m_tress.TopUnits)
+                                        foreach (GameObject unit in fortress.TopUnits)
                                         {
                                             mSellPrice += unit.GetComponent<MeleeSoldier>().GetSellPrice();
                                         }
@@ -783,7 +783,7 @@ public class MainPanel : MonoEnhanced
             return;
         }
 
-        GamingManager.Instance.AddMaxPP(30);
+        GamingManager.Instance.AddPP(30);
 
         UIManager.Instance.ShowMessage("恭喜!已经恢复了30点体力!");
     }

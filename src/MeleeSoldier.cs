@@ -101,19 +101,19 @@ public class MeleeSoldier : SoldierBase
             }
             else
             {
-                // Linear scan where maxDistanceUnit holds the closest unit found so far. Example:
+                // Linear scan where nearestUnit holds the closest unit found so far. Example:
                 // distances 8, 3, 5 pick the second unit, and ties keep the earlier one.
-                float m_distance = Vector3.Distance(transform.position, Targets[0].transform.position);
-                UnitBase maxDistanceUnit = Targets[0];
+                float nearestDistance = Vector3.Distance(transform.position, Targets[0].transform.position);
+                UnitBase nearestUnit = Targets[0];
                 for (int i = 1; i < Targets.Count; i++)
                 {
-                    if (m_distance > Vector3.Distance(transform.position, Targets[i].transform.position))
+                    if (nearestDistance > Vector3.Distance(transform.position, Targets[i].transform.position))
                     {
-                        m_distance = Vector3.Distance(transform.position, Targets[i].transform.position);
-                        maxDistanceUnit = Targets[i];
+                        nearestDistance = Vector3.Distance(transform.position, Targets[i].transform.position);
+                        nearestUnit = Targets[i];
                     }
                 }
-                OnTakeTarget(maxDistanceUnit.gameObject);
+                OnTakeTarget(nearestUnit.gameObject);
             }
         }
         //要在城墙上，但是还没攻击敌人的单位
@@ -233,17 +233,17 @@ public class MeleeSoldier : SoldierBase
                     }
                     else
                     {
-                        float m_distance = Vector3.Distance(transform.position, Targets[0].transform.position);
-                        UnitBase maxDistanceUnit = Targets[0];
+                        float nearestDistance = Vector3.Distance(transform.position, Targets[0].transform.position);
+                        UnitBase nearestUnit = Targets[0];
                         for (int i = 1; i < Targets.Count; i++)
                         {
-                            if (m_distance > Vector3.Distance(transform.position, Targets[i].transform.position))
+                            if (nearestDistance > Vector3.Distance(transform.position, Targets[i].transform.position))
                             {
-                                m_distance = Vector3.Distance(transform.position, Targets[i].transform.position);
-                                maxDistanceUnit = Targets[i];
+                                nearestDistance = Vector3.Distance(transform.position, Targets[i].transform.position);
+                                nearestUnit = Targets[i];
                             }
                         }
-                        OnTakeTarget(maxDistanceUnit.gameObject);
+                        OnTakeTarget(nearestUnit.gameObject);
                     }
                 }
             }
@@ -259,25 +259,25 @@ public class MeleeSoldier : SoldierBase
         base.OnAttack();
         if (mTarget != null)
         {
-            SoldierBase t_s = mTarget.GetComponent<SoldierBase>();
-            if (t_s.uStatus == UnitStatus.Death)
+            SoldierBase targetSoldier = mTarget.GetComponent<SoldierBase>();
+            if (targetSoldier.uStatus == UnitStatus.Death)
             {
                 return;
             }
             if (AttackType == AttackType.Melee)
             {
                 AudioManager.Instance.PlaySoundAtPoint(6, mTarget.position);
-                t_s.OnTakeDamage(gameObject, Attack);
+                targetSoldier.OnTakeDamage(gameObject, Attack);
             }
             else
             {
                 AudioManager.Instance.PlaySoundAtPoint(10, ThrowPos.position);
                 // The projectile starts at ThrowPos with the unit's rotation, is then turned
                 // toward the target, and carries the damage value to apply on arrival.
-                GameObject t_new = Utils.CreateGameObject(ThrowObject, ThrowPos.position);
-                t_new.SetEulerAngle(transform.localEulerAngles);
-                t_new.GetComponent<CrossbowArrow>().SetTarget(gameObject, mTarget, Attack);
-                t_new.transform.LookAt(mTarget);
+                GameObject projectile = Utils.CreateGameObject(ThrowObject, ThrowPos.position);
+                projectile.SetEulerAngle(transform.localEulerAngles);
+                projectile.GetComponent<CrossbowArrow>().SetTarget(gameObject, mTarget, Attack);
+                projectile.transform.LookAt(mTarget);
             }
         }
     }
@@ -456,9 +456,8 @@ public class MeleeSoldier : SoldierBase
 
 
     /// <summary>
-    /// Recomputes stats from the current upgrade level, which is 1-based. The local mData here is a
-    /// SoldierData that shadows the field of the same name. Setting HP to MaxHP means a refresh
-    /// also fully heals.
+    /// Recomputes stats from the current upgrade level, which is 1-based. Setting HP to MaxHP
+    /// means a refresh also fully heals.
     /// </summary>
     public override void OnRefreshUnitAttrs()
     {
@@ -467,21 +466,21 @@ public class MeleeSoldier : SoldierBase
         if (UnitID > 3000)
         {
             UnitUpdateInfo data = null;
-            SoldierData mData = null;
+            SoldierData soldierData = null;
             // UnitID 3017 reads 3016's data and adds flat bonuses. At level 2, HP gets
             // LevelDatas[1].HP + 300 + 50, and Attack gets its base + 20 + 8.
             if (UnitID == 3017)
             {
-                mData = ConstData.GetNewSoldier(UnitID - 1);
+                soldierData = ConstData.GetNewSoldier(UnitID - 1);
                 data = GamingManager.Instance.GetUpateInfo(UnitID - 1);
             }
             else
             {
-                mData = ConstData.GetNewSoldier(UnitID);
+                soldierData = ConstData.GetNewSoldier(UnitID);
                 data = GamingManager.Instance.GetUpateInfo(UnitID);
             }
-            HP = MaxHP = mData.LevelDatas[data.Level - 1].HP + (UnitID == 3017 ? (300 + 25 * data.Level) : 0);
-            Attack = mData.LevelDatas[data.Level - 1].Attack + (UnitID == 3017 ? (20 + 4 * data.Level) : 0);
+            HP = MaxHP = soldierData.LevelDatas[data.Level - 1].HP + (UnitID == 3017 ? (300 + 25 * data.Level) : 0);
+            Attack = soldierData.LevelDatas[data.Level - 1].Attack + (UnitID == 3017 ? (20 + 4 * data.Level) : 0);
             if (AttackType == AttackType.Remote)
             {
                 Attack += GamingManager.Instance.AdditionRemoteAttack;
@@ -674,11 +673,11 @@ public class MeleeSoldier : SoldierBase
 
         if (other.CompareTag("Enemy"))
         {
-            UnitBase temp = other.GetComponent<UnitBase>();
-            if (temp.uStatus == UnitStatus.Death)
+            UnitBase enemy = other.GetComponent<UnitBase>();
+            if (enemy.uStatus == UnitStatus.Death)
                 return;
-            if (!Targets.Contains(temp))
-                Targets.Add(temp);
+            if (!Targets.Contains(enemy))
+                Targets.Add(enemy);
         }
     }
     private void OnTriggerExit(Collider other)
@@ -691,10 +690,10 @@ public class MeleeSoldier : SoldierBase
             // While AttackAll is set, enemies stay in Targets after leaving range.
             if (AttackAll)
                 return;
-            UnitBase temp = other.GetComponent<UnitBase>();
-            if (Targets.Contains(temp))
+            UnitBase enemy = other.GetComponent<UnitBase>();
+            if (Targets.Contains(enemy))
             {
-                Targets.Remove(temp);
+                Targets.Remove(enemy);
             }
         }
     }

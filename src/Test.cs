@@ -9,7 +9,7 @@ public class Test : MonoBehaviour
 
     public EButton button;
     public ProgressBar progressBar;
-    private int A = 0;
+    private int tickCount = 0;
     void Start()
     {
         CoroutineAssisant.Instance.StartCoroutineDelay(2.5f, () =>
@@ -20,26 +20,26 @@ public class Test : MonoBehaviour
         // The 1 passed here is the same value that Count later gives to StopRepeatCoroutine.
         CoroutineAssisant.Instance.StartCoroutineRepeat(1.0f, Count, 1);
 
-        button.AddClickEvnet(() =>
+        button.AddDoubleClickEvent(() =>
         {
             Debug.Log("Double Click");
         });
 
         progressBar.interactable = false;
-        progressBar.onCompeletedEvent += Tesss;
+        progressBar.onCompeletedEvent += OnProgressCompleted;
     }
     private void Count()
     {
-        A++;
-        Debug.Log(A);
+        tickCount++;
+        Debug.Log(tickCount);
         // After ten ticks the repeat is stopped and the helper's singleton reference is dropped.
-        if (A == 10)
+        if (tickCount == 10)
         {
             CoroutineAssisant.Instance.StopRepeatCoroutine(1);
             CoroutineAssisant.Instance.RemoveIntance();
         }
     }
-    private void Tesss()
+    private void OnProgressCompleted()
     {
         Debug.Log("100%");
     }

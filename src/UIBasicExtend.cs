@@ -55,7 +55,7 @@ public static class UIBasicExtend
         btn.gameObject.Hide();
     }
 
-    public static Dictionary<int, AudioSource> ButtonAudioClips = new Dictionary<int, AudioSource>();
+    public static Dictionary<int, AudioSource> ButtonAudioSources = new Dictionary<int, AudioSource>();
 
     public static void SetClickEvent(this Button button, UnityEngine.Events.UnityAction e, bool clearListeners = false)
     {
@@ -68,12 +68,12 @@ public static class UIBasicExtend
     public static void SetClickSound(this Button button, AudioSource source)
     {
         // Dictionary.Add throws if the same button is registered twice.
-        ButtonAudioClips.Add(button.GetInstanceID(), source);
+        ButtonAudioSources.Add(button.GetInstanceID(), source);
     }
     public static void PlayButtonClickSound(this Button btn)
     {
         // A button with no registered source leaves source null, and nothing plays.
-        ButtonAudioClips.TryGetValue(btn.GetInstanceID(), out var source);
+        ButtonAudioSources.TryGetValue(btn.GetInstanceID(), out var source);
         if (source != null)
         {
             source.Play();

@@ -83,19 +83,19 @@ public class UIManager : MonoEnhanced
         MessagePanel.SetMessage(msg);
     }
 
-    public void SetEnemyInfo(int c1,int c2)
+    public void SetEnemyInfo(int enemyCount,int maxCount)
     {
-        GamingMenu.UpgradeEnemyInfo(c1, c2);
+        GamingMenu.UpgradeEnemyInfo(enemyCount, maxCount);
     }
 
-    public void SetBuildingInfo(int c)
+    public void SetBuildingInfo(int buildingCount)
     {
-        GamingMenu.UpgradeBuildingInfo(c);
+        GamingMenu.UpgradeBuildingInfo(buildingCount);
     }
 
-    public void SetSoldierInfo(int c1)
+    public void SetSoldierInfo(int soldierCount)
     {
-        GamingMenu.UpgradeSelfInfo(c1);
+        GamingMenu.UpgradeSelfInfo(soldierCount);
     }
 
     public void ShowResult(bool isvictory,int reward)
