@@ -271,7 +271,7 @@ public class BattleSystem : SingletonMono<BattleSystem>
         if (IsVictory)
         {
             GamingManager.Instance.ConsumePP(10);
-            AudioManager.Instance.PlaySound(5);
+            AudioManager.Instance.PlaySound(SoundIndex.Succed);
             for (int i = DeathUnitID.Count - 1; i >= 0; i--)
             {
                 if (GamingManager.Instance.RemoveUnit(DeathUnitID[i]))

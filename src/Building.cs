@@ -106,8 +106,8 @@ public class Building : BuildingBase
                 Grids[i].CleanUnit();
             }
             ApplyProperty(false);
-            AudioManager.Instance.PlaySoundAtPoint(0, transform.position);
-            AudioManager.Instance.PlaySoundAtPoint(14, transform.position);
+            AudioManager.Instance.PlaySoundAtPoint(SoundIndex.ArrowTower_Death, transform.position);
+            AudioManager.Instance.PlaySoundAtPoint(SoundIndex.Boom_M, transform.position);
             EffectManager.Instance.CreateEffectAtPoint(1, transform.position);
             BattleSystem.Instance.AddDeathUnit(this);
             BattleSystem.Instance.RemoveBuilding(this);

@@ -100,8 +100,8 @@ public class Fortress : BuildingBase
             item.CleanUnit();
         }
         Destroy(gameObject, 0.1f);
-        AudioManager.Instance.PlaySoundAtPoint(0, transform.position);
-        AudioManager.Instance.PlaySoundAtPoint(14, transform.position);
+        AudioManager.Instance.PlaySoundAtPoint(SoundIndex.ArrowTower_Death, transform.position);
+        AudioManager.Instance.PlaySoundAtPoint(SoundIndex.Boom_M, transform.position);
         EffectManager.Instance.CreateEffectAtPoint(1, transform.position);
         uStatus = UnitStatus.Death;
         BattleSystem.Instance.RemoveBuilding(this);

@@ -643,7 +643,7 @@ public class MeleeSoldier : SoldierBase
             mNavAgent.enabled = false;
             transform.position = CurrentGrid.transform.position;
         }
-        transform.localEulerAngles = new Vector3(0, 225, 0);
+        transform.localEulerAngles = ConstData.UnitDefaultAngle;
 
         mAnim.ResetTrigger("Attack");
         mAnim.SetBool("Run", false);
