@@ -13,13 +13,13 @@ public class AndroidDemoUtils
     public static void ShowView(AndroidJavaObject view)
     {
         AndroidJavaClass unionAdManager = new AndroidJavaClass("com.qq.e.union.demo.UnionAdViewManager");
-        unionAdManager.CallStatic<AndroidJavaObject>($"getInstance").Call("showAdView", GetActivity(), view);
+        unionAdManager.CallStatic<AndroidJavaObject>("getInstance").Call("showAdView", GetActivity(), view);
     }
 
     public static void RemoveAdView(AndroidJavaObject view)
     {
         AndroidJavaClass unionAdManager = new AndroidJavaClass("com.qq.e.union.demo.UnionAdViewManager");
-        unionAdManager.CallStatic<AndroidJavaObject>($"getInstance").Call("removeAdView", GetActivity(), view);
+        unionAdManager.CallStatic<AndroidJavaObject>("getInstance").Call("removeAdView", GetActivity(), view);
     }
 
     private static AndroidJavaObject GetActivity()

@@ -256,7 +256,7 @@ public class DeployPanel: MonoEnhanced
                 Building building = unit.GetComponent<Building>();
                 int Price = ConstData.BuildingPrice[building.UnitID - 2001];
                 GamingManager.Instance.AddGold(Price);
-                building.GetComponent<Building>().OnDeath();
+                building.OnDeath();
                 GamingManager.Instance.RemoveUnit(building.GetMapData());
                 Destroy(building.gameObject);
             }

@@ -274,7 +274,7 @@ public class MainPanel : MonoEnhanced
                                     }
 
                                     mSellPrice = (int)(ConstData.BuildingPrice[mBuilding.UnitID - 2001] * 0.8f
-                                        * (((float)mBuilding.HP / (float)mBuilding.MaxHP)));//出售时按照当前血量的比例出售
+                                        * (((float)mBuilding.HP / mBuilding.MaxHP)));//出售时按照当前血量的比例出售
 
                                     string msg = $"是否要回收该单位\n回收价格:{mSellPrice}";
 
@@ -319,7 +319,7 @@ public class MainPanel : MonoEnhanced
                                 {
                                     //计算拍卖价格
                                     mSellPrice = (int)(ConstData.FortressAttrs[mBuilding.UnitID - 1001, 3] * 0.8f
-                                        * (((float)mBuilding.HP / (float)mBuilding.MaxHP)));//出售时按照当前血量的比例出售
+                                        * (((float)mBuilding.HP / mBuilding.MaxHP)));//出售时按照当前血量的比例出售
 
                                     //如果底部已经有单位了，则需要加上对于单位的出售费用
                                     Fortress fortress = mBuilding.GetComponent<Fortress>();
@@ -353,11 +353,11 @@ public class MainPanel : MonoEnhanced
 
                                         if (mBuilding.CompareTag("Building"))
                                         {
-                                            mRepairPrice = (int)(ConstData.BuildingAttrs[mBuilding.UnitID - 2001] * ((float)(mBuilding.MaxHP - mBuilding.HP) / (float)mBuilding.MaxHP));
+                                            mRepairPrice = (int)(ConstData.BuildingAttrs[mBuilding.UnitID - 2001] * ((float)(mBuilding.MaxHP - mBuilding.HP) / mBuilding.MaxHP));
                                         }
                                         else
                                         {
-                                            mRepairPrice = (int)(ConstData.FortressAttrs[mBuilding.UnitID - 1001, 3] * ((float)(mBuilding.MaxHP - mBuilding.HP) / (float)mBuilding.MaxHP));
+                                            mRepairPrice = (int)(ConstData.FortressAttrs[mBuilding.UnitID - 1001, 3] * ((float)(mBuilding.MaxHP - mBuilding.HP) / mBuilding.MaxHP));
                                         }
 
                                         string msg = $"是否要维修该单位\n维修费用:{mRepairPrice}";

@@ -43,8 +43,7 @@ public class NormalArrow : MonoBehaviour
         // 确定方向
         this.transform.LookAt(TargetUnit, Vector3.up);
         // 求抛出的角度
-        double r = Mathf.Atan(verticalSpeed / speed);
-        this.angle = (float)(r * Mathf.Rad2Deg);
+        this.angle = Mathf.Atan(verticalSpeed / speed) * Mathf.Rad2Deg;
         // 角度控制
         this.transform.localEulerAngles = new Vector3(-angle, this.transform.localEulerAngles.y, this.transform.localEulerAngles.z);
         // 计算角速度

@@ -30,9 +30,9 @@ public class SettingsPanel : MonoEnhanced
         VolumeSlider.value = PlayerPrefs.GetFloat("GAME_VOLUME", 0.5f);
         AudioListener.volume = VolumeSlider.value;
 
-        MusicEnable = PlayerPrefs.GetInt("MUSIC_TOGGLE", 1) == 1 ? true : false;
-        SoundEnable = PlayerPrefs.GetInt("SOUND_TOGGLE", 1) == 1 ? true : false;
-        HighPerformanceToggle.isOn = PlayerPrefs.GetInt("HIGH_PERFORMANCE", 1) == 1 ? true : false;
+        MusicEnable = PlayerPrefs.GetInt("MUSIC_TOGGLE", 1) == 1;
+        SoundEnable = PlayerPrefs.GetInt("SOUND_TOGGLE", 1) == 1;
+        HighPerformanceToggle.isOn = PlayerPrefs.GetInt("HIGH_PERFORMANCE", 1) == 1;
         MusicToggle.isOn = MusicEnable;
         SoundToggle.isOn = SoundEnable;
         AudioManager.Instance.SetBGMVolume();

@@ -21,15 +21,15 @@ public static class Utils
         }
         else if (num > 0 && num < 1000000)
         {
-            return (((float)num / 1000f).ToString("f2") + "K");
+            return ((num / 1000f).ToString("f2") + "K");
         }
         else if (num >= 1000000 && num < 1000000000)
         {
-            return (((float)num / 1000000f).ToString("f2") + "M");
+            return ((num / 1000000f).ToString("f2") + "M");
         }
         else if (num >= 1000000000)
         {
-            return (((float)num / 1000000000f).ToString("f2") + "B");
+            return ((num / 1000000000f).ToString("f2") + "B");
         }
         else
         {
